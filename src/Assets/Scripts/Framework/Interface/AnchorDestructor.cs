@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class AnchorDestructor : MonoBehaviour
+{
+    void Update()
+    {
+        UIAnchor anchor = gameObject.GetComponent<UIAnchor>();
+        Destroy(anchor);
+        Destroy(this);
+    }
+}

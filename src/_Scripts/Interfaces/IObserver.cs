@@ -1,0 +1,7 @@
+using System;
+
+public interface IObservable
+{
+    void Register(IObserver observer);
+    void Unregister(IObserver observer);
+}
