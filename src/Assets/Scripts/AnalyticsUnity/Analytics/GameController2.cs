@@ -33,7 +33,7 @@ public class GameController2 : MonoBehaviour
     {
         pieces_trouves = new List<Piece>();
         pieces_trouves_prec = new List<Piece>();
-        if (!PlayerPrefs.HasKey("hauteur_pixel") || !PlayerPrefs.HasKey("hauteur_pixel"))
+        if (!PlayerPrefs.HasKey("hauteur_pixel") || !PlayerPrefs.HasKey("largeur_pixel"))
         {
             if( conf.config(configFile.text) )
             {

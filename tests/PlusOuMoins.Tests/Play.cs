@@ -1,0 +1,47 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Player;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PlusOuMoins.Tests
+{
+    /// <summary>Starts the player's scene on a fresh PlayerPrefs file and a seeded Random.</summary>
+    public static class Play
+    {
+        public const float MmPerPixel = 0.135f;
+
+        public static Game NewGame(int seed = 1)
+        {
+            string prefs = Path.Combine(Path.GetTempPath(), "plusoumoins-" + Guid.NewGuid().ToString("N") + ".txt");
+            return new Game(prefs, seed);
+        }
+
+        /// <summary>The three feet of a digit's piece, as Config.createPiece() describes it, its base's left foot at (x, y).</summary>
+        public static Vector2[] PieceFeet(int digit, float x, float y)
+        {
+            Piece model = new Config().createPiece()[digit];
+            float basePx = 26f / MmPerPixel;
+            Vector2 a = new Vector2(x, y);
+            Vector2 b = new Vector2(x + basePx, y);
+            Vector2 center = new Vector2(x + basePx / 2f, y);
+            double angle = model.theta * Math.PI / 180.0;
+            float rhoPx = (float)model.rho / MmPerPixel;
+            Vector2 c = center + new Vector2((float)Math.Cos(angle) * rhoPx, (float)Math.Sin(angle) * rhoPx);
+            return new Vector2[] { a, b, c };
+        }
+
+        public static List<int> FoundDigits()
+        {
+            List<int> digits = new List<int>();
+            foreach (Piece p in UnityEngine.Object.FindObjectOfType<GameController2>().GetFoundPieces())
+            {
+                digits.Add(p.id);
+            }
+            return digits;
+        }
+    }
+}
