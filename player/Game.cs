@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
+using Selbenix.Framework;
 using UnityEngine;
 
 namespace Player
@@ -19,6 +20,9 @@ namespace Player
             CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             Engine.Reset();
+            OpenIABEventManager.Reset();
+            DisplayMetricsAndroid.WidthPixels = Screen.width;
+            DisplayMetricsAndroid.HeightPixels = Screen.height;
             Engine.Output += delegate(string line) { Heard.Add(line); };
             UnityEngine.Random.InitState(seed);
             PlayerPrefs.UseFile(prefsPath);
@@ -57,6 +61,155 @@ namespace Player
         {
             Input.LiftAll();
             Step();
+        }
+
+        /// <summary>A finger goes down on the object, as NGUI's event camera sees it.</summary>
+        public void Press(string name)
+        {
+            UICamera.Press(Find(name));
+            Step();
+        }
+
+        public void Release(string name)
+        {
+            UICamera.Release(Find(name), true);
+            Step();
+        }
+
+        /// <summary>Press and release on the object; false when it is hidden or takes no touch.</summary>
+        public bool Click(string name)
+        {
+            GameObject go = Find(name);
+            bool taken = UICamera.Press(go);
+            if (taken)
+            {
+                Step();
+                UICamera.Release(go, true);
+            }
+            Step();
+            return taken;
+        }
+
+        /// <summary>Press, drag by (dx, dy) pixels over a few frames, release.</summary>
+        public void Drag(string name, float dx, float dy)
+        {
+            GameObject go = Find(name);
+            if (!UICamera.Press(go))
+            {
+                return;
+            }
+            Input.SetTouch(0, new Vector2(Screen.width / 2f, Screen.height / 2f));
+            Step();
+            const int steps = 5;
+            for (int i = 0; i < steps; i++)
+            {
+                UICamera.Drag(go, new Vector2(dx / steps, dy / steps));
+                Step();
+            }
+            UICamera.Release(go, false);
+            Input.LiftAll();
+            Step();
+        }
+
+        public void Slide(string name, float value)
+        {
+            Find(name).GetComponent<UISlider>().value = value;
+            Step();
+        }
+
+        public void Type(string name, string text)
+        {
+            Find(name).GetComponent<UIInput>().text = text;
+            Step();
+        }
+
+        /// <summary>The OK button of the pop-up.</summary>
+        public void Ok()
+        {
+            GUI.PressButton("OK");
+            Step();
+            Step();
+        }
+
+        /// <summary>The device's back key (Escape) for one frame.</summary>
+        public void Escape()
+        {
+            Input.PressKey(KeyCode.Escape);
+            Step();
+            Input.ReleaseKey(KeyCode.Escape);
+            Step();
+        }
+
+        public static UniWebView ShownWebView()
+        {
+            foreach (UniWebView view in UnityEngine.Object.FindObjectsOfType<UniWebView>())
+            {
+                if (view.Shown)
+                {
+                    return view;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>The shown web view's page follows a uniwebview://PATH?ARGS link.</summary>
+        public void Web(string pathAndArgs)
+        {
+            ShownWebView().ReportMessage("uniwebview://" + pathAndArgs);
+            Step();
+        }
+
+        public void Key(int code)
+        {
+            ShownWebView().ReportKeyCode(code);
+            Step();
+        }
+
+        /// <summary>The shown panel.</summary>
+        public static string Panel()
+        {
+            foreach (GameObject panel in UnityEngine.Object.FindObjectOfType<PanelManager>().m_panels)
+            {
+                if (panel.activeSelf)
+                {
+                    return panel.name;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>What is on the screen: the shown panel, visible labels and sprites, the pop-up, the web view.</summary>
+        public List<string> Show()
+        {
+            List<string> seen = new List<string>();
+            seen.Add("panel: " + Panel());
+            foreach (GameObject go in Engine.AllObjects())
+            {
+                if (!go.activeInHierarchy)
+                {
+                    continue;
+                }
+                UILabel label = go.GetComponent<UILabel>();
+                if (label != null && label.enabled && label.text != string.Empty)
+                {
+                    seen.Add("label " + Path(go) + ": " + label.text);
+                }
+                UISprite sprite = go.GetComponent<UISprite>();
+                if (sprite != null && sprite.enabled && sprite.atlas != null)
+                {
+                    seen.Add("sprite " + Path(go) + ": " + sprite.spriteName);
+                }
+            }
+            foreach (string text in GUI.Shown)
+            {
+                seen.Add("popup: " + text);
+            }
+            UniWebView web = ShownWebView();
+            if (web != null)
+            {
+                seen.Add("webview: " + web.url);
+            }
+            return seen;
         }
 
         public static GameObject Find(string name)

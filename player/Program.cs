@@ -72,6 +72,45 @@ namespace Player
                 case "lift":
                     game.Lift();
                     break;
+                case "show":
+                    foreach (string seen in game.Show())
+                    {
+                        Console.WriteLine(seen);
+                    }
+                    break;
+                case "click":
+                    if (!game.Click(w[1]))
+                    {
+                        Console.WriteLine("! " + w[1] + " is hidden or takes no touch");
+                    }
+                    break;
+                case "press":
+                    game.Press(w[1]);
+                    break;
+                case "release":
+                    game.Release(w[1]);
+                    break;
+                case "drag":
+                    game.Drag(w[1], F(w[2]), F(w[3]));
+                    break;
+                case "slide":
+                    game.Slide(w[1], F(w[2]));
+                    break;
+                case "type":
+                    game.Type(w[1], string.Join(" ", w, 2, w.Length - 2));
+                    break;
+                case "ok":
+                    game.Ok();
+                    break;
+                case "web":
+                    game.Web(w[1]);
+                    break;
+                case "key":
+                    game.Key(int.Parse(w[1]));
+                    break;
+                case "escape":
+                    game.Escape();
+                    break;
                 default:
                     throw new ArgumentException("unknown line: " + w[0]);
             }

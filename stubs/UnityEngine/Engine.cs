@@ -236,6 +236,33 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>As the editor does: serialized strings start empty, arrays and lists start with no element.</summary>
+        internal static void InitSerializedFields(Component c)
+        {
+            for (Type t = c.GetType(); t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
+            {
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if ((!f.IsPublic && !f.IsDefined(typeof(SerializeField), false)) || f.IsInitOnly || f.GetValue(c) != null)
+                    {
+                        continue;
+                    }
+                    if (f.FieldType == typeof(string))
+                    {
+                        f.SetValue(c, string.Empty);
+                    }
+                    else if (f.FieldType.IsArray)
+                    {
+                        f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+                    }
+                    else if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))
+                    {
+                        f.SetValue(c, Activator.CreateInstance(f.FieldType));
+                    }
+                }
+            }
+        }
+
         internal static void AddInvoke(MonoBehaviour target, string method, float delay)
         {
             PendingInvoke p = new PendingInvoke();

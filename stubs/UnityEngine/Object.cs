@@ -197,6 +197,7 @@ namespace UnityEngine
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_gameObject = this;
             c.name = name;
+            Engine.InitSerializedFields(c);
             m_components.Add(c);
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
             {

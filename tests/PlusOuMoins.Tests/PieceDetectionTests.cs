@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Player;
+using Selbenix.Framework;
 using UnityEngine;
 using Xunit;
 
@@ -72,6 +73,19 @@ namespace PlusOuMoins.Tests
         {
             double r = degrees * System.Math.PI / 180.0;
             return new Vector2((float)System.Math.Cos(r) * rho, (float)System.Math.Sin(r) * rho);
+        }
+
+        [Fact]
+        public void AnUpsideDownSixIsANineAndANineASix()
+        {
+            Piece six = new Piece(6, 46, 81, 2, false);
+            six.alpha = 180;
+            Piece nine = new Piece(9, 46, 99, 159, false);
+            nine.alpha = -100;
+            Piece upright = new Piece(6, 46, 81, 2, false);
+            upright.alpha = 10;
+            List<Piece> turned = PieceUtils.RotatePiece(new List<Piece> { six, nine, upright });
+            Assert.Equal(new int[] { 9, 6, 6 }, new int[] { turned[0].id, turned[1].id, turned[2].id });
         }
     }
 }

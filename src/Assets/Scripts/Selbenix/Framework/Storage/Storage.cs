@@ -1,0 +1,4 @@
+// FullVersionPresentationManager names this namespace in a using; nothing in it is used.
+namespace Selbenix.Framework.Storage
+{
+}
