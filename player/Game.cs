@@ -100,7 +100,7 @@ namespace Player
             }
             Input.SetTouch(0, new Vector2(Screen.width / 2f, Screen.height / 2f));
             Step();
-            const int steps = 5;
+            int steps = Mathf.Max(1, (int)Math.Ceiling(Math.Max(Math.Abs(dx), Math.Abs(dy)) / 10f));
             for (int i = 0; i < steps; i++)
             {
                 UICamera.Drag(go, new Vector2(dx / steps, dy / steps));

@@ -42,10 +42,18 @@ namespace Player
             List<GameObject> panels = new List<GameObject>();
             panels.Add(PreMenuPanel.Build(content, gate));
             panels.Add(MenuPanel.Build(content, gate));
-            foreach (string name in new string[] { "Settings", "ParentsCorner", "FullVersionPresentation", "UnlockApplication", "ActivityAddition", "ActivitySubtraction" })
-            {
-                panels.Add(SceneKit.Panel(content, name));
-            }
+            panels.Add(SceneKit.Panel(content, "Settings"));
+
+            panels.Add(SceneKit.Panel(content, "ParentsCorner"));
+
+            panels.Add(SceneKit.Panel(content, "FullVersionPresentation"));
+
+            panels.Add(SceneKit.Panel(content, "UnlockApplication"));
+
+            panels.Add(SceneKit.Panel(content, "ActivityAddition"));
+
+            panels.Add(SceneKit.Panel(content, "ActivitySubtraction"));
+
             managers.AddComponent<PanelManager>().m_panels = panels.ToArray();
         }
     }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Player;
+using Selbenix.Framework;
 using UnityEngine;
 using Xunit;
 
@@ -16,8 +17,41 @@ namespace PlusOuMoins.Tests
 
         public static Game NewGame(int seed = 1)
         {
-            string prefs = Path.Combine(Path.GetTempPath(), "plusoumoins-" + Guid.NewGuid().ToString("N") + ".txt");
-            return new Game(prefs, seed);
+            return new Game(NewPrefsFile(), seed);
+        }
+
+        public static string NewPrefsFile()
+        {
+            return Path.Combine(Path.GetTempPath(), "plusoumoins-" + Guid.NewGuid().ToString("N") + ".txt");
+        }
+
+        /// <summary>Behind the purchase check: the store stand-in is told the product is bought, the game buys it,
+        /// and the game is started again (it opens Menu).</summary>
+        public static Game UnlockedGame(int seed = 1)
+        {
+            string prefs = NewPrefsFile();
+            Game game = new Game(prefs, seed);
+            OnePF.OpenIAB.TestMarkBought(StoreManager.FULL_VERSION_SKU);
+            StoreManager.BuyFullVersion();
+            game = new Game(prefs, seed);
+            game.Wait(1);
+            return game;
+        }
+
+        /// <summary>Behind the parental gate: dials the code it shows on its rolls and validates.</summary>
+        public static void PassGate(Game game)
+        {
+            DialGate(game, Game.Find("ParentalGate/LockPanel/Code").GetComponent<UILabel>().text);
+            game.Click("ParentalGate/LockPanel/Validate");
+        }
+
+        public static void DialGate(Game game, string code)
+        {
+            for (int r = 0; r < code.Length; r++)
+            {
+                game.Drag("ParentalGate/LockPanel/Roll" + (r + 1), 0, -(code[r] - '0') * (ParentalGate.ChoiceLength + ParentalGate.SpaceLength));
+                game.Wait(1);
+            }
         }
 
         /// <summary>The three feet of a digit's piece, as Config.createPiece() describes it, its base's left foot at (x, y).</summary>
