@@ -24,8 +24,10 @@ namespace Player
 
             ActivityButton addition = SceneKit.Button<ActivityButton>(panel.transform, "AdditionButton");
             addition.m_activityLevel = "ActivityAddition";
+            addition.m_analyticsIdentifier = "accueil_addition";
             ActivityButton subtraction = SceneKit.Button<ActivityButton>(panel.transform, "SubtractionButton");
             subtraction.m_activityLevel = "ActivitySubtraction";
+            subtraction.m_analyticsIdentifier = "accueil_soustraction";
             SimpleButton locked = SceneKit.Button(panel.transform, "LockedActivityButton");
             manager.m_lockedActivitiesButton = new SimpleButton[] { locked };
             manager.m_buttonsToDisable = new AbstractButton[] { addition, subtraction, locked, manager.m_settingButton };

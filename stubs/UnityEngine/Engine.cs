@@ -31,6 +31,14 @@ namespace UnityEngine
         /// <summary>Forgets every object, time, input and asset: a new run of the game.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in s_objects)
+            {
+                go.m_destroyed = true;
+                foreach (Component c in go.m_components)
+                {
+                    c.m_destroyed = true;
+                }
+            }
             s_objects = new List<GameObject>();
             s_awoken = new HashSet<Component>();
             s_started = new HashSet<Component>();

@@ -27,9 +27,9 @@ namespace PlusOuMoins.Tests
 
         /// <summary>Behind the purchase check: the store stand-in is told the product is bought, the game buys it,
         /// and the game is started again (it opens Menu).</summary>
-        public static Game UnlockedGame(int seed = 1)
+        public static Game UnlockedGame(int seed = 1, string prefs = null)
         {
-            string prefs = NewPrefsFile();
+            prefs = prefs ?? NewPrefsFile();
             Game game = new Game(prefs, seed);
             OnePF.OpenIAB.TestMarkBought(StoreManager.FULL_VERSION_SKU);
             StoreManager.BuyFullVersion();
@@ -66,6 +66,20 @@ namespace PlusOuMoins.Tests
             float rhoPx = (float)model.rho / MmPerPixel;
             Vector2 c = center + new Vector2((float)Math.Cos(angle) * rhoPx, (float)Math.Sin(angle) * rhoPx);
             return new Vector2[] { a, b, c };
+        }
+
+        /// <summary>Whether the background music is heard.</summary>
+        public static bool MusicPlaying()
+        {
+            AudioClip clip = Selbenix.Framework.Audio.SoundPlayer.GetCurrentBackgroundClip();
+            foreach (AudioSource source in UnityEngine.Object.FindObjectsOfType<AudioSource>())
+            {
+                if (source.clip == clip && source.loop)
+                {
+                    return source.isPlaying;
+                }
+            }
+            return false;
         }
 
         public static List<int> FoundDigits()
