@@ -82,6 +82,18 @@ namespace PlusOuMoins.Tests
             return false;
         }
 
+        public static GameObject FindObject(string name)
+        {
+            foreach (GameObject go in Engine.AllObjects())
+            {
+                if (go.name == name)
+                {
+                    return go;
+                }
+            }
+            return null;
+        }
+
         public static List<int> FoundDigits()
         {
             List<int> digits = new List<int>();
