@@ -42,7 +42,7 @@ namespace Player
             List<GameObject> panels = new List<GameObject>();
             panels.Add(PreMenuPanel.Build(content, gate));
             panels.Add(MenuPanel.Build(content, gate));
-            panels.Add(SceneKit.Panel(content, "Settings"));
+            panels.Add(SettingsPanel.Build(content));
 
             panels.Add(SceneKit.Panel(content, "ParentsCorner"));
 
