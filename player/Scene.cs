@@ -53,6 +53,7 @@ namespace Player
             panels.Add(SceneKit.Panel(content, "ActivityAddition"));
 
             panels.Add(SceneKit.Panel(content, "ActivitySubtraction"));
+            panels.Add(TestActivityPanel.Build(content));
 
             managers.AddComponent<PanelManager>().m_panels = panels.ToArray();
         }
