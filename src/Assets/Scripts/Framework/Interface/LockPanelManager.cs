@@ -42,7 +42,8 @@ namespace Selbenix.Framework
 			m_code = string.Empty;
 			foreach (Roll roll in m_rolls)
 			{
-				m_code += UnityEngine.Random.Range(0, 10);
+				// never the choice the roll rests on: every roll has to be turned
+				m_code += roll.m_choices[(roll.m_startIndex + UnityEngine.Random.Range(1, roll.m_choices.Length)) % roll.m_choices.Length];
 			}
 			m_codeLabel.text = m_code;
 			m_lockPanel.SetActive(true);
