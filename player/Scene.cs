@@ -44,7 +44,7 @@ namespace Player
             panels.Add(MenuPanel.Build(content, gate));
             panels.Add(SceneKit.Panel(content, "Settings"));
 
-            panels.Add(SceneKit.Panel(content, "ParentsCorner"));
+            panels.Add(ParentsCornerPanel.Build(content));
 
             panels.Add(SceneKit.Panel(content, "FullVersionPresentation"));
 

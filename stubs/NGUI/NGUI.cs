@@ -58,7 +58,22 @@ public class UIAtlas : UnityEngine.Object
 
 public class UIInput : MonoBehaviour
 {
-    public string text = string.Empty;
+    public UILabel label;
+    private string m_text = string.Empty;
+
+    /// <summary>The field's text, shown on its label as NGUI does.</summary>
+    public string text
+    {
+        get { return m_text; }
+        set
+        {
+            m_text = value;
+            if (label != null)
+            {
+                label.text = value;
+            }
+        }
+    }
 }
 
 public class UISlider : MonoBehaviour

@@ -17,7 +17,7 @@ namespace Selbenix.Framework
 	{
 		private const string FACEBOOK_LINK = "https://www.facebook.com/examplestudio";
 		private const string TWITTER_LINK = "https://twitter.com/examplestudio";
-		private const string NEWSLETTER_URL = "http://newsletter.example/subscribe/post";
+		public string NEWSLETTER_URL = "http://newsletter.example/subscribe/post";
 		private const string NEWSLETTER_U_POST_DATA = "YOUR_NEWSLETTER_USER_ID";
 		private const string NEWSLETTER_ID_POST_DATA = "YOUR_NEWSLETTER_LIST_ID";
 		private const string NEWSLETTER_SUBMIT_POST_DATA = "Subscribe+to+list";
@@ -182,7 +182,7 @@ namespace Selbenix.Framework
 				TreatNewsletterResponse();
 				m_newsletterResponse = string.Empty;
 			}
-			if(m_webViewIsDisplayed == false)
+			if(m_webViewIsDisplayed == false && gameObject.activeSelf)
 			{
 				m_webView = FindObjectOfType<WebViewAccessor>().GetParentsCornerWebView();
 				if(m_webView != null)
@@ -272,6 +272,8 @@ namespace Selbenix.Framework
 
 		private void ClosePanel()
 		{
+			m_webViewIsDisplayed = false;
+			OnDestroy();
 			PanelManager manager = PanelManager.FindObjectOfType<PanelManager>();
 			if(manager != null)
 			{
