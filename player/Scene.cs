@@ -46,7 +46,7 @@ namespace Player
 
             panels.Add(SceneKit.Panel(content, "ParentsCorner"));
 
-            panels.Add(SceneKit.Panel(content, "FullVersionPresentation"));
+            panels.Add(FullVersionPresentationPanel.Build(content, gate));
 
             panels.Add(SceneKit.Panel(content, "UnlockApplication"));
 

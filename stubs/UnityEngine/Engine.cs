@@ -31,6 +31,12 @@ namespace UnityEngine
         /// <summary>Forgets every object, time, input and asset: a new run of the game.</summary>
         public static void Reset()
         {
+            // The last run's objects are gone, as in a new process, even where the game's statics still hold them.
+            foreach (GameObject go in s_objects)
+            {
+                go.m_destroyed = true;
+                go.m_components.ForEach(delegate(Component c) { c.m_destroyed = true; });
+            }
             s_objects = new List<GameObject>();
             s_awoken = new HashSet<Component>();
             s_started = new HashSet<Component>();

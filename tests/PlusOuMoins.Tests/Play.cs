@@ -33,6 +33,7 @@ namespace PlusOuMoins.Tests
             Game game = new Game(prefs, seed);
             OnePF.OpenIAB.TestMarkBought(StoreManager.FULL_VERSION_SKU);
             StoreManager.BuyFullVersion();
+            game.Step();
             game = new Game(prefs, seed);
             game.Wait(1);
             return game;

@@ -205,6 +205,10 @@ namespace Selbenix.Framework
 			if(m_webView != null)
 			{
 				m_homeButton.gameObject.SetActive(true);
+				m_webView.Hide();
+				m_webView.OnReceivedMessage -= _onReceivedMessage;
+				m_webView.OnReceivedKeyCode -= _onReceivedKeyCode;
+				m_webViewIsDisplayed = false;
 			}
 			
 			PanelManager pManager = GameObject.FindObjectOfType<PanelManager>();

@@ -1,0 +1,25 @@
+// The full-version presentation (FullVersionPresentation): its web view (from WebViewAccessor), the home
+// button shown while the web view is hidden, the black filter and the scene's parental gate.
+using Selbenix.Framework;
+using UnityEngine;
+
+namespace Player
+{
+    public static class FullVersionPresentationPanel
+    {
+        public static GameObject Build(Transform parent, LockPanelManager gate)
+        {
+            // The store plug-in's object, which receives the store's answers (OpenIAB needs it in the scene).
+            SceneKit.Obj(null, "OpenIABEventManager", typeof(OpenIABEventManager));
+
+            GameObject panel = SceneKit.Panel(parent, "FullVersionPresentation");
+            FullVersionPresentationManager manager = panel.AddComponent<FullVersionPresentationManager>();
+            manager.m_lockPanel = gate;
+            manager.m_testActivityLevel = "TestActivity";
+            manager.m_soundBack = "back";
+            manager.m_homeButton = SceneKit.Button(panel.transform, "HomeButton");
+            manager.m_blackFilterPanel = SceneKit.Obj(panel.transform, "BlackFilter", typeof(UIPanel));
+            return panel;
+        }
+    }
+}
