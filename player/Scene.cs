@@ -34,6 +34,7 @@ namespace Player
             managers.AddComponent<TextureManager>();
             managers.AddComponent<SceneManager>().m_backgroundMusic = "music";
             managers.AddComponent<WebViewAccessor>();
+            SceneKit.Obj(null, "OpenIABEventManager", typeof(OpenIABEventManager));
 
             GameObject detection = SceneKit.Obj(null, "GameController2");
             detection.AddComponent<GameController2>().configFile = Resources.Load<TextAsset>("Config/DeviceConfig");
@@ -46,7 +47,7 @@ namespace Player
 
             panels.Add(ParentsCornerPanel.Build(content));
 
-            panels.Add(SceneKit.Panel(content, "FullVersionPresentation"));
+            panels.Add(FullVersionPresentationPanel.Build(content, gate));
 
             panels.Add(SceneKit.Panel(content, "UnlockApplication"));
 

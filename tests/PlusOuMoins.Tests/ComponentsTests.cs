@@ -107,6 +107,7 @@ namespace PlusOuMoins.Tests
             Screen.orientation = ScreenOrientation.Portrait;
             OnePF.OpenIAB.TestMarkBought(StoreManager.FULL_VERSION_SKU);
             StoreManager.BuyFullVersion();
+            Step();
             lockPanel.gameObject.SetActive(false);
             lockPanel.gameObject.SetActive(true);
             Step();

@@ -35,8 +35,8 @@ namespace PlusOuMoins.Tests
             Assert.Null(audio.GetClip());
             Assert.Null(Object.FindObjectOfType<LocalizedAssetsManager>().GetResource("no-such-id"));
 
-            text.SetResourceName("TextFreeRestore");
-            Assert.Equal("Vos achats ont été restaurés.\nBon jeu !", text.GetText());
+            text.SetResourceName("ThanksEmailOK");
+            Assert.Equal("Merci ! Votre inscription est prise en compte.", text.GetText());
             text.SetResourceName(string.Empty);
             Assert.Equal(string.Empty, text.GetText());
         }

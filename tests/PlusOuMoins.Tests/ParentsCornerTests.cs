@@ -90,7 +90,7 @@ namespace PlusOuMoins.Tests
             Assert.Equal("FullVersionPresentation", Game.Panel());
             Assert.Equal("ParentsCorner", PlayerPrefs.GetString("PlayerPrefsPreviousScreen"));
             Assert.Contains("[analytics] event interaction/click/application_presfull_acces", game.Heard);
-            Assert.Null(ShownWebView());
+            Assert.Equal("Web/FullVersionPresentation", ShownWebView());
         }
 
         [Fact]
