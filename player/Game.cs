@@ -14,12 +14,17 @@ namespace Player
 
         public readonly List<string> Heard = new List<string>();
 
-        /// <summary>Starts the game on a fresh engine, with the PlayerPrefs kept in prefsPath.</summary>
-        public Game(string prefsPath, int seed)
+        /// <summary>Starts the game on a fresh engine, with the PlayerPrefs kept in prefsPath; tablet, when given,
+        /// sets another tablet (SystemInfo.deviceModel, Screen) before the scene is built.</summary>
+        public Game(string prefsPath, int seed, Action tablet = null)
         {
             CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
             CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             Engine.Reset();
+            if (tablet != null)
+            {
+                tablet();
+            }
             OpenIABEventManager.Reset();
             DisplayMetricsAndroid.WidthPixels = Screen.width;
             DisplayMetricsAndroid.HeightPixels = Screen.height;

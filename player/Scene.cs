@@ -37,6 +37,8 @@ namespace Player
 
             GameObject detection = SceneKit.Obj(null, "GameController2");
             detection.AddComponent<GameController2>().configFile = Resources.Load<TextAsset>("Config/DeviceConfig");
+            CheckConfigOnServerAppliFull pixelService = detection.AddComponent<CheckConfigOnServerAppliFull>();
+            pixelService.m_serverUrl = System.Environment.GetEnvironmentVariable("PLUSOUMOINS_PIXEL_SERVICE_URL") ?? pixelService.m_serverUrl;
 
             LockPanelManager gate = ParentalGate.Build(content);
             List<GameObject> panels = new List<GameObject>();
@@ -48,7 +50,7 @@ namespace Player
 
             panels.Add(SceneKit.Panel(content, "FullVersionPresentation"));
 
-            panels.Add(SceneKit.Panel(content, "UnlockApplication"));
+            panels.Add(UnlockApplicationPanel.Build(content));
 
             panels.Add(SceneKit.Panel(content, "ActivityAddition"));
 

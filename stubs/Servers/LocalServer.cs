@@ -20,7 +20,7 @@ namespace Servers
 		public const string NEWSLETTER_EMAIL_FIELD = "MERGE0";
 		public const string NEWSLETTER_AWAITED_RESPONSE = "Almost finished...";
 
-		// One row of the device table: what the real service knew of a tablet.
+		// One row of the device table: what the real service knew of a tablet, by the id the game sends (Unity's SystemInfo.deviceModel).
 		private class DeviceRow
 		{
 			public string m_id;
@@ -43,10 +43,10 @@ namespace Servers
 
 		private static readonly DeviceRow[] s_devices = new DeviceRow[]
 		{
-			new DeviceRow("GT-P5210", 1280, 800, 0.1704f, 0.1704f, 557.5f),   // Galaxy Tab 3 10.1
-			new DeviceRow("SM-T530", 1280, 800, 0.135f, 0.135f, 703.7f),      // Galaxy Tab 4 10.1
-			new DeviceRow("SM-P600", 2560, 1600, 0.0849f, 0.0849f, 1118.9f),  // Galaxy Note 10.1 2014
-			new DeviceRow("Nexus 7", 1920, 1200, 0.0786f, 0.0786f, 1208.7f),  // Nexus 7 (2013)
+			new DeviceRow("samsung GT-P5210", 1280, 800, 0.1704f, 0.1704f, 557.5f),   // Galaxy Tab 3 10.1
+			new DeviceRow("samsung SM-T530", 1280, 800, 0.135f, 0.135f, 703.7f),      // Galaxy Tab 4 10.1
+			new DeviceRow("samsung SM-P600", 2560, 1600, 0.0849f, 0.0849f, 1118.9f),  // Galaxy Note 10.1 2014
+			new DeviceRow("asus Nexus 7", 1920, 1200, 0.0786f, 0.0786f, 1208.7f),  // Nexus 7 (2013)
 		};
 
 		private static readonly Regex s_emailRegex = new Regex(@"^[^\s@]+@[^\s@]+\.[^\s@]+$");

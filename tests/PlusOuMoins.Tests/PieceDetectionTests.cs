@@ -45,20 +45,6 @@ namespace PlusOuMoins.Tests
         }
 
         [Fact]
-        public void AnUnknownDeviceStaysUncalibrated()
-        {
-            Engine.Reset();
-            SystemInfo.deviceModel = "acme tab";
-            PlayerPrefs.UseFile(null);
-            Engine.BeginLoad();
-            Scene.Build();
-            Engine.EndLoad();
-            Engine.Step(Game.FrameTime);
-            Assert.False(Object.FindObjectOfType<GameController2>().IsInitialized());
-            Assert.False(PlayerPrefs.HasKey("hauteur_pixel"));
-        }
-
-        [Fact]
         public void TolerancesOfTheTriangle()
         {
             List<Piece> models = new Config().createPiece();

@@ -15,6 +15,7 @@ public class CheckConfigOnServerAppliFull : MonoBehaviour
 	private static int screenwidth = 0;
 	
 	private float m_timeWaitServerAnswer;
+	public string m_serverUrl = "http://api.pixelservice.example/getPixelDescription.php?id=";
 	
 	void Start ()
 	{
@@ -144,7 +145,7 @@ public class CheckConfigOnServerAppliFull : MonoBehaviour
 	
 	private string GetServerUrl(string idDevice, int heightDevice, int widthDevice)
 	{
-   		string url = "http://api.pixelservice.example/getPixelDescription.php?id=";
+   		string url = m_serverUrl;
       string dataUrl = string.Empty;
       
       if(heightDevice > widthDevice)
