@@ -190,12 +190,12 @@ namespace Player
                     continue;
                 }
                 UILabel label = go.GetComponent<UILabel>();
-                if (label != null && label.enabled && label.text != string.Empty)
+                if (label != null && label.enabled && label.color.a > 0f && label.text != string.Empty)
                 {
                     seen.Add("label " + Path(go) + ": " + label.text);
                 }
                 UISprite sprite = go.GetComponent<UISprite>();
-                if (sprite != null && sprite.enabled && sprite.atlas != null)
+                if (sprite != null && sprite.enabled && sprite.color.a > 0f && sprite.atlas != null)
                 {
                     seen.Add("sprite " + Path(go) + ": " + sprite.spriteName);
                 }

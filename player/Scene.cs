@@ -50,7 +50,7 @@ namespace Player
 
             panels.Add(SceneKit.Panel(content, "UnlockApplication"));
 
-            panels.Add(SceneKit.Panel(content, "ActivityAddition"));
+            panels.Add(ActivityAdditionPanel.Build(content));
 
             panels.Add(SceneKit.Panel(content, "ActivitySubtraction"));
 
