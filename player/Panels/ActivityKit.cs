@@ -134,6 +134,7 @@ namespace Player
             kit.m_inputReader = reader.AddComponent<InputReader>();
             SceneKit.Set(kit.m_inputReader, "m_pieceDetector", detector);
             SceneKit.Set(kit.m_inputReader, "m_virtualDrawer", pieces);
+            // Off in the scene: with it on, every reading would give each zone its count of fingers as a digit (0 with none).
             SceneKit.Set(kit.m_inputReader, "m_haveToReadTouches", false);
             kit.m_inputReaderCustom = SceneKit.Obj(panel, "InputReaderCustom").AddComponent<InputReaderCustom>();
             SceneKit.Set(kit.m_inputReaderCustom, "m_virtualDrawer", ballsDrawer);
@@ -152,6 +153,7 @@ namespace Player
             home.transform.localPosition = new Vector3(-580, 340, 0);
             SceneKit.Set(modes, "m_homeButton", home);
             string[] names = new string[] { "Free", "Challenge1", "Challenge2" };
+            string[] fields = new string[] { "m_free", "m_challenge1", "m_challenge2" };
             for (int i = 0; i < names.Length; i++)
             {
                 SimpleButton button = SceneKit.Button(panel, names[i] + "ModeButton");
@@ -160,8 +162,8 @@ namespace Player
                 button.m_clickedImage = string.Empty;
                 button.m_sound = "mode";
                 button.m_background.m_image = names[i] + "Mode" + (i == 0 ? "On" : "Off");
-                SceneKit.Set(modes, "m_" + char.ToLower(names[i][0]) + names[i].Substring(1) + "ModeButton", button);
-                SceneKit.Set(modes, "m_" + char.ToLower(names[i][0]) + names[i].Substring(1) + "ModeImage", button.m_background);
+                SceneKit.Set(modes, fields[i] + "ModeButton", button);
+                SceneKit.Set(modes, fields[i] + "ModeImage", button.m_background);
             }
             return activity;
         }
