@@ -53,7 +53,7 @@ namespace Player
 
             panels.Add(UnlockApplicationPanel.Build(content));
 
-            panels.Add(SceneKit.Panel(content, "ActivityAddition"));
+            panels.Add(ActivityAdditionPanel.Build(content));
 
             panels.Add(SceneKit.Panel(content, "ActivitySubtraction"));
             panels.Add(TestActivityPanel.Build(content));
