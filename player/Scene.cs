@@ -52,7 +52,7 @@ namespace Player
 
             panels.Add(ActivityAdditionPanel.Build(content));
 
-            panels.Add(SceneKit.Panel(content, "ActivitySubtraction"));
+            panels.Add(ActivitySubtractionPanel.Build(content));
             panels.Add(TestActivityPanel.Build(content));
 
             managers.AddComponent<PanelManager>().m_panels = panels.ToArray();

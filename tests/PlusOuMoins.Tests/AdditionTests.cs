@@ -2,6 +2,7 @@ using Player;
 using Selbenix.Framework;
 using UnityEngine;
 using Xunit;
+using static PlusOuMoins.Tests.Play;
 
 namespace PlusOuMoins.Tests
 {
@@ -25,39 +26,6 @@ namespace PlusOuMoins.Tests
             return game;
         }
 
-        /// <summary>Drags an object (a drawer's piece, a ball) so that it is read at the screen point.</summary>
-        private static void Drop(Game game, string name, Vector2 at)
-        {
-            GameObject go = Game.Find(name);
-            Vector3 from = Object.FindObjectOfType<Camera>().WorldToScreenPoint(go.transform.position);
-            game.Drag(name, at.x - from.x, at.y - from.y - go.transform.localScale.y / 2f);
-            game.Wait(0.5f);
-        }
-
-        /// <summary>A physical piece put down with its centre at the point, then lifted.</summary>
-        private static void Put(Game game, int digit, Vector2 at)
-        {
-            Vector2[] feet = Play.PieceFeet(digit, 0, 0);
-            Vector2 shift = at - (feet[0] + feet[1] + feet[2]) / 3f;
-            game.Touch(feet[0] + shift, feet[1] + shift, feet[2] + shift);
-            game.Wait(0.5f);
-            game.Lift();
-        }
-
-        private static bool WaitFor(Game game, string heard, float seconds)
-        {
-            for (float t = 0; t < seconds && !game.Heard.Contains(heard); t += 0.1f)
-            {
-                game.Wait(0.1f);
-            }
-            return game.Heard.Contains(heard);
-        }
-
-        private static string Text(string name)
-        {
-            return Game.Find(name).GetComponent<UILabel>().text;
-        }
-
         private static int Left()
         {
             return (Text("LeftLabels/TenLabel") == "1" ? 10 : 0) + int.Parse(Text("LeftLabels/UnitLabel"));
@@ -66,18 +34,6 @@ namespace PlusOuMoins.Tests
         private static int Answer()
         {
             return int.Parse(Text("AnswerLabels/TenLabel") + Text("AnswerLabels/UnitLabel"));
-        }
-
-        private static bool Shown(Game game, string line)
-        {
-            foreach (string seen in game.Show())
-            {
-                if (seen.EndsWith(line))
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         [Fact]

@@ -68,6 +68,51 @@ namespace PlusOuMoins.Tests
             return new Vector2[] { a, b, c };
         }
 
+        /// <summary>Drags an object (a drawer's piece, a ball) so that it is read at the screen point.</summary>
+        public static void Drop(Game game, string name, Vector2 at)
+        {
+            GameObject go = Game.Find(name);
+            Vector3 from = UnityEngine.Object.FindObjectOfType<Camera>().WorldToScreenPoint(go.transform.position);
+            game.Drag(name, at.x - from.x, at.y - from.y - go.transform.localScale.y / 2f);
+            game.Wait(0.5f);
+        }
+
+        /// <summary>A physical piece put down with its centre at the point, then lifted.</summary>
+        public static void Put(Game game, int digit, Vector2 at)
+        {
+            Vector2[] feet = Play.PieceFeet(digit, 0, 0);
+            Vector2 shift = at - (feet[0] + feet[1] + feet[2]) / 3f;
+            game.Touch(feet[0] + shift, feet[1] + shift, feet[2] + shift);
+            game.Wait(0.5f);
+            game.Lift();
+        }
+
+        public static bool WaitFor(Game game, string heard, float seconds)
+        {
+            for (float t = 0; t < seconds && !game.Heard.Contains(heard); t += 0.1f)
+            {
+                game.Wait(0.1f);
+            }
+            return game.Heard.Contains(heard);
+        }
+
+        public static string Text(string name)
+        {
+            return Game.Find(name).GetComponent<UILabel>().text;
+        }
+
+        public static bool Shown(Game game, string line)
+        {
+            foreach (string seen in game.Show())
+            {
+                if (seen.EndsWith(line))
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         /// <summary>Whether the background music is heard.</summary>
         public static bool MusicPlaying()
         {

@@ -816,7 +816,7 @@ public class ActivitySubtractionManager : BaseActivity
                 int rightOptmp = Random.Range(minRangeCh, leftOptmp);
                 if (rightOptmp == m_previousRightOpCh && leftOptmp == m_previousLeftOpCh)
                 {
-                    if (leftOptmp == maxRangeCh || leftOptmp <= rightOptmp + 1)
+                    if (rightOptmp == maxRangeCh || leftOptmp <= rightOptmp + 1)
                     {
                         rightOptmp--;
                     }
