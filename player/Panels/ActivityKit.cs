@@ -236,5 +236,36 @@ namespace Player
             }
             return balls.ToArray();
         }
+
+        /// <summary>The references that both operations' display, balls and activity managers hold under the same names.</summary>
+        public void Wire(MonoBehaviour display, MonoBehaviour balls, MonoBehaviour activity)
+        {
+            SceneKit.Set(display, "m_leftOperandBorder", m_leftBorder);
+            SceneKit.Set(display, "m_operatorSprite", m_operator);
+            SceneKit.Set(display, "m_rightOperandBorder", m_rightBorder);
+            SceneKit.Set(display, "m_equalSprite", m_equal);
+            SceneKit.Set(display, "m_answerBorder", m_answerBorder);
+            SceneKit.Set(display, "m_leftOperandUnitLabel", m_leftUnitLabel);
+            SceneKit.Set(display, "m_leftOperandTenLabel", m_leftTenLabel);
+            SceneKit.Set(display, "m_rightOperandLabel", m_rightLabel);
+
+            SceneKit.Set(balls, "m_leftBallsManager", m_leftBalls);
+            SceneKit.Set(balls, "m_rightBallsManager", m_rightBalls);
+            SceneKit.Set(balls, "m_answerBallsManager", m_answerBalls);
+            SceneKit.Set(balls, "m_pieuvreManager", m_pieuvre);
+
+            SceneKit.Set(activity, "m_inputReader", m_inputReader);
+            SceneKit.Set(activity, "m_inputReaderCustom", m_inputReaderCustom);
+            SceneKit.Set(activity, "m_leftOperandBorder", m_leftBorder.gameObject);
+            SceneKit.Set(activity, "m_rightOperandBorder", m_rightBorder.gameObject);
+            SceneKit.Set(activity, "m_answerBorder", m_answerBorder.gameObject);
+            SceneKit.Set(activity, "m_plusSprite", m_operator.gameObject);
+            SceneKit.Set(activity, "m_equalSprite", m_equal.gameObject);
+            SceneKit.Set(activity, "m_rightBallAreaSprite", m_rightArea.gameObject);
+            SceneKit.Set(activity, "m_mainDisplayManager", display);
+            SceneKit.Set(activity, "m_ballsMainManager", balls);
+            SceneKit.Set(activity, "m_leftDraggable", m_leftUnitLabel.GetComponent<CustomDraggablePieceReset>());
+            SceneKit.Set(activity, "m_rightDraggable", m_rightLabel.GetComponent<CustomDraggablePieceReset>());
+        }
     }
 }
