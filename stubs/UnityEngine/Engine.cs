@@ -510,7 +510,6 @@ namespace UnityEngine
                 {
                     Component cc = (Component)Activator.CreateInstance(c.GetType(), true);
                     cc.m_gameObject = copy;
-                    cc.name = copy.name;
                     copy.m_components.Add(cc);
                     map[c] = cc;
                 }

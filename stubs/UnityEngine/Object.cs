@@ -11,7 +11,7 @@ namespace UnityEngine
         private string m_name = string.Empty;
         internal bool m_destroyed;
 
-        public string name
+        public virtual string name
         {
             get { return m_name; }
             set { m_name = value; }
@@ -196,7 +196,6 @@ namespace UnityEngine
         {
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_gameObject = this;
-            c.name = name;
             Engine.InitSerializedFields(c);
             m_components.Add(c);
             foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
@@ -284,23 +283,17 @@ namespace UnityEngine
                 }
             }
         }
-
-        public static GameObject Find(string name)
-        {
-            foreach (GameObject go in Engine.AllObjects())
-            {
-                if (go.name == name && go.activeInHierarchy)
-                {
-                    return go;
-                }
-            }
-            return null;
-        }
     }
 
     public class Component : Object
     {
         internal GameObject m_gameObject;
+
+        public override string name
+        {
+            get { return m_gameObject.name; }
+            set { m_gameObject.name = value; }
+        }
 
         public GameObject gameObject
         {
@@ -361,10 +354,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled
-        {
-            get { return m_enabled && m_gameObject.activeInHierarchy; }
-        }
     }
 
     public class MonoBehaviour : Behaviour
@@ -426,16 +415,6 @@ namespace UnityEngine
                     Engine.OnActiveChanged(m_gameObject, !wasActive);
                 }
             }
-        }
-
-        public int childCount
-        {
-            get { return m_children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return m_children[index];
         }
 
         public Vector3 localPosition
@@ -509,18 +488,6 @@ namespace UnityEngine
         public void Rotate(Vector3 eulerAngles)
         {
             m_localRotation = m_localRotation * Quaternion.Euler(eulerAngles);
-        }
-
-        public Transform Find(string childName)
-        {
-            foreach (Transform child in m_children)
-            {
-                if (child.name == childName)
-                {
-                    return child;
-                }
-            }
-            return null;
         }
     }
 
