@@ -222,7 +222,8 @@ namespace Player
             GameObject found = null;
             foreach (GameObject go in Engine.AllObjects())
             {
-                if (go.name == name || Path(go) == name || Path(go).EndsWith("/" + name))
+                string path = Path(go);
+                if (go.name == name || path == name || path.EndsWith("/" + name))
                 {
                     if (found == null || go.activeInHierarchy && !found.activeInHierarchy)
                     {

@@ -95,11 +95,8 @@ namespace SimpleJSON
 		{
 			get
 			{
-				float result = 0.0f;
-				if(float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out result) == false)
-				{
-					result = 0.0f;
-				}
+				float result;
+				float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out result);
 				return result;
 			}
 		}
@@ -108,11 +105,8 @@ namespace SimpleJSON
 		{
 			get
 			{
-				int result = 0;
-				if(int.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result) == false)
-				{
-					result = 0;
-				}
+				int result;
+				int.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result);
 				return result;
 			}
 		}
