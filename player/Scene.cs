@@ -49,7 +49,7 @@ namespace Player
 
             panels.Add(ParentsCornerPanel.Build(content));
 
-            panels.Add(FullVersionPresentationPanel.Build(content, gate));
+            panels.Add(FullVersionPresentationPanel.Build(content));
 
             panels.Add(UnlockApplicationPanel.Build(content));
 

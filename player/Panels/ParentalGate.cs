@@ -1,5 +1,5 @@
-// The parental gate of the scene: one LockPanelManager, whose panel holds the code to dial, three rolls
-// of digits, a validate and a return button. PreMenu, Menu and FullVersionPresentation refer to it.
+// A parental gate: a LockPanelManager, whose panel holds the code to dial, three rolls
+// of digits, a validate and a return button. PreMenu and Menu share the scene's; FullVersionPresentation holds its own.
 using Selbenix.Framework;
 using Selbenix.Framework.Interface.Image;
 using UnityEngine;

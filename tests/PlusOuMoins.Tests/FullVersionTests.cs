@@ -100,6 +100,11 @@ namespace PlusOuMoins.Tests
             home.Web("getFullVersion");
             Assert.True(home.Click("FullVersionPresentation/HomeButton"));
             Assert.Equal("PreMenu", Game.Panel());
+            // The presentation's parental gate went with it, and is not up when it comes back.
+            Assert.DoesNotContain(home.Show(), delegate(string line) { return line.Contains("LockPanel"); });
+            Open(home, "PreMenu");
+            Assert.DoesNotContain(home.Show(), delegate(string line) { return line.Contains("LockPanel"); });
+            Assert.Contains(WebView, home.Show());
         }
 
         [Fact]

@@ -83,7 +83,7 @@ namespace PlusOuMoins.Tests
         }
 
         [Fact]
-        public void BuyFullOpensTheFullVersionPresentationFromTheCorner()
+        public void BuyFullOpensTheFullVersionPresentationWhoseBackShowsTheCornersPageAgain()
         {
             Game game = Corner();
             game.Click("ParentsCorner/BuyFullButton");
@@ -91,6 +91,13 @@ namespace PlusOuMoins.Tests
             Assert.Equal("ParentsCorner", PlayerPrefs.GetString("PlayerPrefsPreviousScreen"));
             Assert.Contains("[analytics] event interaction/click/application_presfull_acces", game.Heard);
             Assert.Equal("Web/FullVersionPresentation", ShownWebView());
+
+            game.Web("back");
+            game.Step();
+            Assert.Equal("Web/ParentsCorner", ShownWebView());
+            game.Heard.Clear();
+            game.Web("link?url=example.org");
+            Assert.Equal(new List<string> { "[url] http://example.org" }, game.Heard);
         }
 
         [Fact]

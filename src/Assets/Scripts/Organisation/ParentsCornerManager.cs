@@ -70,6 +70,8 @@ namespace Selbenix.Framework
 				Analytics.sendEvent("interaction", "click", "application_presfull_acces");
 				PlayerPrefs.SetString("PlayerPrefsPreviousScreen", "ParentsCorner");
 				PanelManager manager = FindObjectOfType<PanelManager>();
+				m_webViewIsDisplayed = false;
+				OnDestroy();
 				if(m_webView != null)
 				{
 					m_webView.Hide();

@@ -35,6 +35,12 @@ namespace Selbenix.Framework
 			};
 		}
 
+		// a gate that belongs to a screen goes with it when the screen is left
+		void OnDisable()
+		{
+			m_lockPanel.SetActive(false);
+		}
+
 		public void PutLock(Action onUnlocked, Action onReturn)
 		{
 			m_onUnlocked = onUnlocked;
