@@ -12,7 +12,15 @@ namespace Player
         public static void Main(string[] args)
         {
             string prefs = Environment.GetEnvironmentVariable("PLUSOUMOINS_PREFS") ?? System.IO.Path.Combine(AppContext.BaseDirectory, "PlayerPrefs.txt");
-            Game game = new Game(prefs, Environment.TickCount);
+            // Another tablet than the engine's: "model;width;height" (pixels).
+            string device = Environment.GetEnvironmentVariable("PLUSOUMOINS_DEVICE");
+            Game game = new Game(prefs, Environment.TickCount, device == null ? (Action)null : delegate
+            {
+                string[] parts = device.Split(';');
+                SystemInfo.deviceModel = parts[0];
+                Screen.width = int.Parse(parts[1]);
+                Screen.height = int.Parse(parts[2]);
+            });
             foreach (string line in game.Heard)
             {
                 Console.WriteLine(line);
@@ -103,10 +111,19 @@ namespace Player
                     game.Ok();
                     break;
                 case "web":
-                    game.Web(w[1]);
-                    break;
                 case "key":
-                    game.Key(int.Parse(w[1]));
+                    if (Game.ShownWebView() == null)
+                    {
+                        Console.WriteLine("! no page is shown");
+                    }
+                    else if (w[0] == "web")
+                    {
+                        game.Web(w[1]);
+                    }
+                    else
+                    {
+                        game.Key(int.Parse(w[1]));
+                    }
                     break;
                 case "escape":
                     game.Escape();

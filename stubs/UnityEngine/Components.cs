@@ -244,7 +244,8 @@ namespace UnityEngine
             get { return s_shown; }
         }
 
-        /// <summary>The next GUI.Button with this text reports a press, once.</summary>
+        /// <summary>The next GUI.Button with this text reports a press, once; a press that no button of the
+        /// frame took is dropped at its end, as a touch on nothing would be.</summary>
         public static void PressButton(string text)
         {
             s_pressed = text;
@@ -258,6 +259,7 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             s_shown = s_drawing;
+            s_pressed = null;
         }
 
         public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
