@@ -37,6 +37,14 @@ namespace Player
             Step();
         }
 
+        /// <summary>Another tablet: its model (SystemInfo.deviceModel) and its screen in pixels.</summary>
+        public static void Tablet(string model, int width, int height)
+        {
+            SystemInfo.deviceModel = model;
+            Screen.width = width;
+            Screen.height = height;
+        }
+
         public void Step()
         {
             Engine.Step(FrameTime);

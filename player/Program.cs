@@ -17,9 +17,7 @@ namespace Player
             Game game = new Game(prefs, Environment.TickCount, device == null ? (Action)null : delegate
             {
                 string[] parts = device.Split(';');
-                SystemInfo.deviceModel = parts[0];
-                Screen.width = int.Parse(parts[1]);
-                Screen.height = int.Parse(parts[2]);
+                Game.Tablet(parts[0], int.Parse(parts[1]), int.Parse(parts[2]));
             });
             foreach (string line in game.Heard)
             {

@@ -64,7 +64,7 @@ namespace PlusOuMoins.Tests
         [Fact]
         public void TheRollOffersOnlyTheSamsungRowsOfTheTable()
         {
-            Game game = new Game(Play.NewPrefsFile(), 1, delegate { Tablet("asus Nexus 7", 1920, 1200); });
+            Game game = new Game(Play.NewPrefsFile(), 1, delegate { Game.Tablet("asus Nexus 7", 1920, 1200); });
             Assert.Equal(0.1064f, PlayerPrefs.GetFloat("hauteur_pixel"));
             game.Click("PreMenu/UnlockButton");
             Assert.Equal(TableDevices, RollLabels(game));
@@ -80,13 +80,6 @@ namespace PlusOuMoins.Tests
             }
         }
 
-        private static void Tablet(string model, int width, int height)
-        {
-            SystemInfo.deviceModel = model;
-            Screen.width = width;
-            Screen.height = height;
-        }
-
         /// <summary>Starts the game on another tablet with the pixel service at server, and takes its answer.</summary>
         private static Game StartOn(LocalServer server, string model, int width, int height)
         {
@@ -94,7 +87,7 @@ namespace PlusOuMoins.Tests
             Environment.SetEnvironmentVariable(ServiceUrl, server.PixelDescriptionUrl);
             try
             {
-                Game game = new Game(Play.NewPrefsFile(), 1, delegate { Tablet(model, width, height); });
+                Game game = new Game(Play.NewPrefsFile(), 1, delegate { Game.Tablet(model, width, height); });
                 // The answer comes on the game's own thread into its statics: wait for it in real time, then run
                 // the frames that take it.
                 Stopwatch watch = Stopwatch.StartNew();
