@@ -101,9 +101,10 @@ namespace PlusOuMoins.Tests
             Assert.True(home.Click("FullVersionPresentation/HomeButton"));
             Assert.Equal("PreMenu", Game.Panel());
             // The presentation's parental gate went with it, and is not up when it comes back.
-            Assert.DoesNotContain(home.Show(), delegate(string line) { return line.Contains("LockPanel"); });
+            Predicate<string> gate = delegate(string line) { return line.Contains("LockPanel"); };
+            Assert.DoesNotContain(home.Show(), gate);
             Open(home, "PreMenu");
-            Assert.DoesNotContain(home.Show(), delegate(string line) { return line.Contains("LockPanel"); });
+            Assert.DoesNotContain(home.Show(), gate);
             Assert.Contains(WebView, home.Show());
         }
 
