@@ -2,7 +2,6 @@
 // 30 per second of simulated time and turns the lines of the player (or a test's calls) into touches and keys.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using Selbenix.Framework;
 using UnityEngine;
 
@@ -18,8 +17,6 @@ namespace Player
         /// sets another tablet (SystemInfo.deviceModel, Screen) before the scene is built.</summary>
         public Game(string prefsPath, int seed, Action tablet = null)
         {
-            CultureInfo.DefaultThreadCurrentCulture = CultureInfo.InvariantCulture;
-            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             Engine.Reset();
             if (tablet != null)
             {

@@ -58,6 +58,12 @@ namespace PlusOuMoins.Tests
                 StartOn(server, "acme tab", 1280, 800);
                 Assert.False(Calibrated());
                 Assert.False(PlayerPrefs.HasKey("hauteur_pixel"));
+
+                // No service answers: the game goes on uncalibrated.
+                server.Stop();
+                StartOn(server, "samsung SM-P600", 2560, 1600);
+                Assert.StartsWith("Error", (string)Service("s_serverResponse"));
+                Assert.False(Calibrated());
             }
         }
 
@@ -66,6 +72,15 @@ namespace PlusOuMoins.Tests
         {
             Game game = new Game(Play.NewPrefsFile(), 1, delegate { Game.Tablet("asus Nexus 7", 1920, 1200); });
             Assert.Equal(0.1064f, PlayerPrefs.GetFloat("hauteur_pixel"));
+            game.Click("PreMenu/UnlockButton");
+            Assert.Equal(TableDevices, RollLabels(game));
+
+            // The tablet of the table's first row, in a fresh process: the rows after it are offered too.
+            Config.m_listDevice.Clear();
+            Config.m_dictDevice.Clear();
+            Config.m_dictDeviceWithDim.Clear();
+            game = new Game(Play.NewPrefsFile(), 1, delegate { Game.Tablet("samsung GT-P5210", 1280, 800); });
+            Assert.Equal(0.1346f, PlayerPrefs.GetFloat("hauteur_pixel"));
             game.Click("PreMenu/UnlockButton");
             Assert.Equal(TableDevices, RollLabels(game));
         }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using Player;
 using Selbenix.Framework;
 using UnityEngine;
@@ -42,6 +43,19 @@ namespace PlusOuMoins.Tests
             Assert.True(Object.FindObjectOfType<GameController2>().IsInitialized());
             Assert.Equal(0.135f, PlayerPrefs.GetFloat("hauteur_pixel"));
             Assert.Equal(0.135f, PlayerPrefs.GetFloat("largeur_pixel"));
+
+            // A tablet whose language writes decimals with a comma reads the table's dotted numbers all the same.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("fr-FR");
+            try
+            {
+                Play.NewGame();
+                Assert.Equal(0.135f, PlayerPrefs.GetFloat("hauteur_pixel"));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

@@ -368,21 +368,24 @@ namespace Selbenix.Framework
 		{
 			try
 			{
-				WebClient client = new WebClient();
-				NameValueCollection parameters = new NameValueCollection();
-				parameters["u"] = NEWSLETTER_U_POST_DATA;
-				parameters["id"] = NEWSLETTER_ID_POST_DATA;
-				parameters["MERGE0"] = s_threadMail;
-				parameters["submit"] = NEWSLETTER_SUBMIT_POST_DATA;
-				byte[] response = client.UploadValues(NEWSLETTER_URL, "POST", parameters);
-				string result = System.Text.Encoding.UTF8.GetString(response);
-				Debug.Log("response: " + result); 
-				m_newsletterResponse = result;
-				m_requestInProgress = false;
+				using(WebClient client = new WebClient())
+				{
+					NameValueCollection parameters = new NameValueCollection();
+					parameters["u"] = NEWSLETTER_U_POST_DATA;
+					parameters["id"] = NEWSLETTER_ID_POST_DATA;
+					parameters["MERGE0"] = s_threadMail;
+					parameters["submit"] = NEWSLETTER_SUBMIT_POST_DATA;
+					byte[] response = client.UploadValues(NEWSLETTER_URL, "POST", parameters);
+					string result = System.Text.Encoding.UTF8.GetString(response);
+					Debug.Log("response: " + result); 
+					m_newsletterResponse = result;
+					m_requestInProgress = false;
+				}
 			}
 			catch(Exception e)
 			{
 				Debug.Log("Error: " + e.Message);
+				m_newsletterResponse = "Error: " + e.Message;
 				m_requestInProgress = false;
 			}
 		}
@@ -392,6 +395,11 @@ namespace Selbenix.Framework
 			if(m_newsletterResponse.Contains(NEWSLETTER_AWAITED_RESPONSE) == true)
 			{
 				Analytics.sendEvent("interaction", "click", "coinparents_newsletter_clic");
+			}
+			else
+			{
+				m_mailInput.GetComponentInChildren<LocalizedText>().SetResourceName(string.Empty);
+				m_mailInput.text = MAIL_LIST_TEXT_INPUT_DEFAULT_TEXT;
 			}
 		}
 	}

@@ -73,9 +73,9 @@ public class PieuvreMenuManager : MonoBehaviour
         }
         else
         {
-            m_localPositionLeaving = new Vector3(-800, 0, 0);
+            m_localPositionLeaving = new Vector3(800, 0, 0);
             m_localPositionNeutre = new Vector3(0, 0, 0);
-            m_localPositionStarting = new Vector3(800, 0, 0);
+            m_localPositionStarting = new Vector3(-800, 0, 0);
             m_currentPieuvreActivate = PieuvreSpriteActivate.subtractionPieuvre;
             m_pieuvreSprite.ChangeImage(m_pieuvreSubId[0]);
         }

@@ -9,7 +9,7 @@ using SimpleJSON;
 public class CheckConfigOnServerAppliFull : MonoBehaviour
 {
 	private static string s_serverResponse = string.Empty;
-	private static bool s_isResponseReceived = false;
+	private static volatile bool s_isResponseReceived = false;
 	private static string nameDevice = string.Empty;
 	private static int screenHeight = 0;
 	private static int screenwidth = 0;
@@ -90,7 +90,15 @@ public class CheckConfigOnServerAppliFull : MonoBehaviour
 	
 	private void InitializeDetectionByServer()
 	{
-		string serverResult = GetServerStringWWW(nameDevice, screenHeight, screenwidth);
+		string serverResult;
+		try
+		{
+			serverResult = GetServerStringWWW(nameDevice, screenHeight, screenwidth);
+		}
+		catch(Exception e)
+		{
+			serverResult = "Error: " + e.Message;
+		}
 		Debug.Log("server send: " + serverResult);
 		s_serverResponse = serverResult;
 		s_isResponseReceived = true;
@@ -134,13 +142,14 @@ public class CheckConfigOnServerAppliFull : MonoBehaviour
 		Debug.Log("Adress server = " + url);
 		
 		HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
-		HttpWebResponse response = (HttpWebResponse) request.GetResponse();
-		Stream receiveStream = response.GetResponseStream();
-		StreamReader readStream = new StreamReader(receiveStream);
-		
-		string data = readStream.ReadToEnd();
-		
-		return data;
+		using(HttpWebResponse response = (HttpWebResponse) request.GetResponse())
+		using(Stream receiveStream = response.GetResponseStream())
+		using(StreamReader readStream = new StreamReader(receiveStream))
+		{
+			string data = readStream.ReadToEnd();
+			
+			return data;
+		}
 	}
 	
 	private string GetServerUrl(string idDevice, int heightDevice, int widthDevice)

@@ -184,7 +184,7 @@ public class Analyse
 
     public Vector2 PixelToMm(Vector2 p)
     {
-        if (Screen.orientation == ScreenOrientation.Portrait)
+        if (Screen.orientation == ScreenOrientation.Portrait || Screen.orientation == ScreenOrientation.PortraitUpsideDown)
         {
             p.x *= globalDimensions_largeur;
             p.y *= globalDimensions_hauteur;

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Structure used in the Config to manage the different pixel ratio on the apparatuses
@@ -67,7 +68,7 @@ public class Config
                         if (column[4].Contains("samsung"))
                         {
                             m_dictDevice.Add(column[5], column[4]);
-                            ratio = new pxRatio(float.Parse(column[0]), float.Parse(column[1]));
+                            ratio = new pxRatio(float.Parse(column[0], CultureInfo.InvariantCulture), float.Parse(column[1], CultureInfo.InvariantCulture));
                             m_dictDeviceWithDim.Add(column[5], ratio);
                             m_listDevice.Add(column[5]);
                         }
@@ -79,13 +80,12 @@ public class Config
                      
                 }
 
-                if (column[4].Contains(m_device) && isSameDim)
+                if (!b && column[4].Contains(m_device) && isSameDim)
                 {
-                    Debug.Log("Detection Algorithm: found valid config for " + m_device + ", height " + float.Parse(column[0]) + " width " + float.Parse(column[1]));
-                    PlayerPrefs.SetFloat("hauteur_pixel", float.Parse(column[0]));
-                    PlayerPrefs.SetFloat("largeur_pixel", float.Parse(column[1]));
+                    Debug.Log("Detection Algorithm: found valid config for " + m_device + ", height " + float.Parse(column[0], CultureInfo.InvariantCulture) + " width " + float.Parse(column[1], CultureInfo.InvariantCulture));
+                    PlayerPrefs.SetFloat("hauteur_pixel", float.Parse(column[0], CultureInfo.InvariantCulture));
+                    PlayerPrefs.SetFloat("largeur_pixel", float.Parse(column[1], CultureInfo.InvariantCulture));
                     b = true;
-                    break;
                 }
             }
         }

@@ -44,6 +44,7 @@ namespace Selbenix.Framework.GoogleAnalytics
             if (destroyMe)
             {
                 Destroy(this.gameObject);
+                return;
             }
             else
             {

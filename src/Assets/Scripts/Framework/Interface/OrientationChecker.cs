@@ -15,7 +15,7 @@ namespace Selbenix.Framework
 
 		void Update()
 		{
-			bool portrait = Screen.orientation == ScreenOrientation.Portrait;
+			bool portrait = Screen.orientation == ScreenOrientation.Portrait || Screen.orientation == ScreenOrientation.PortraitUpsideDown;
 			if (!m_isKnown || portrait != m_wasPortrait)
 			{
 				m_isKnown = true;

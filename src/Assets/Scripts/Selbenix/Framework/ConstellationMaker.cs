@@ -150,7 +150,7 @@ namespace Selbenix.Framework
 					int rand;
 					do
 					{
-						rand = (int)(Random.value * m_images.Count);
+						rand = Random.Range(0, m_images.Count);
 					}
 					while (rand == m_previousRand && m_images.Count > 1);
 

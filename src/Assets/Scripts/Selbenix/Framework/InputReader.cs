@@ -140,7 +140,10 @@ namespace Selbenix.Framework
 			{
 				if (m_touchRestriction != null)
 				{
-					if ( m_touchRestriction(touch.position.x, touch.position.y) )
+					bool allowed = true;
+					foreach (System.Func<float,float,bool> restriction in m_touchRestriction.GetInvocationList())
+						allowed = allowed && restriction(touch.position.x, touch.position.y);
+					if ( allowed )
 					{
 						for (int i = 0; i < m_readZones.Count; i++)
 						{
