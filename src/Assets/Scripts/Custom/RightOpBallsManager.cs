@@ -502,11 +502,11 @@ public class RightOpBallsManager : MonoBehaviour {
 		{
 			if (!m_listBalls[i].isBallLeft()) 
 			{
-				return false;
+				return true;
 			}
 		}
 
-		return true;
+		return false;
 	}
 
 	
