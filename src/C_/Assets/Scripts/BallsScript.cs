@@ -217,13 +217,13 @@ public class BallsScript : MonoBehaviour
 		m_numberOfStaticPacmanEatingStateAlreadyDone = 0;
 		
 		m_pacmanExplodeDuration = 0.2f;	
-		m_faceSprite.transform.localScale = m_localScalePearlNormal;
-		m_pearlSprite.transform.localScale = m_localScalePearlNormal;
-		
 
 		if(!isInit) { 
 			GetBasiquesElements();
 		}
+		
+		m_faceSprite.transform.localScale = m_localScalePearlNormal;
+		m_pearlSprite.transform.localScale = m_localScalePearlNormal;
 		
 		m_draggablePiece.updateInitialLocalPosition(m_initialLocalPosition);
 		
