@@ -697,7 +697,7 @@ public class AnswerBallsAddManager : MonoBehaviour {
                 m_listBalls[indexBall - 1].setlocalPosition(m_ballsIntermediatePosition[(indexBall - 1) / 2]);
             }
 
-            m_positioningContainer.transform.localPosition = m_containerIntermediatePositionAnimCh1[indexBall];
+            m_positioningContainer.transform.localPosition = m_containerIntermediatePositionAnimCh1[indexBall % 10];
         }
 		
 	}
