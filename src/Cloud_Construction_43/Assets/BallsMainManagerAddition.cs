@@ -949,6 +949,14 @@ public class BallsMainManagerAddition : MonoBehaviour {
 		m_currentAnim = BallsMainManagerAnimationEnum.AspirationBallsCh2;
 		m_currentBallAspirate = 0;
 		m_lastBallAspirate = Time.time;
+		if(m_currentRightDisplay == 0)
+		{
+			m_isBarToTenPieuvreCh2Done = m_currentLeftDisplay < 10;
+			if(!m_isBarToTenPieuvreCh2Done)
+			{
+				m_leftBallsManager.startBarToTenAnim();
+			}
+		}
 	}
 
 	// utilisé en mode ch1
