@@ -705,7 +705,7 @@ public class ActivityAdditionManager : BaseActivity
             }
             else
             {
-                playSound(m_currentRightOperand.ToString());
+                playSound(m_currentLeftOperand.ToString());
                 m_isSoundFirstOperatorAlreadyPlayed = true;
                 m_ballsMainManager.setLeftBallsManagerAt(numb);
             }
