@@ -44,7 +44,7 @@ public class BallsMainManagerSubtraction : MonoBehaviour {
 
     private BallsMainManagerAnimationEnum m_currentAnim;
     private float m_timeBetweenBallStart = 0.075f;
-    private float m_timeBetweenPacmanStart;
+    private float m_timeBetweenPacmanStart = 0.075f;
     private float m_lastBallLaunch;
     private int m_currentLeftBallLaunch;
     private int m_currentRightBallLaunch;
