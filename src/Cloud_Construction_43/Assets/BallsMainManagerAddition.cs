@@ -890,6 +890,7 @@ public class BallsMainManagerAddition : MonoBehaviour {
 		
 		m_currentAnim = BallsMainManagerAnimationEnum.WaitingChallenge2;
 		m_currentBallTravellingCh2 = 0;
+		m_timeWaitingBeforeFalseStartStarted = Time.time;
 	}
 
 	public void startPieuvreEraseFirstPart()

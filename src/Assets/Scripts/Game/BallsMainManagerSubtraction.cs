@@ -1065,6 +1065,7 @@ public class BallsMainManagerSubtraction : MonoBehaviour {
         m_currentAnim = BallsMainManagerAnimationEnum.WaitingChallenge2;
         m_currentBallTravellingCh2 = 0;
         m_falseStartAlreadyPlayed = false;
+        m_timeWaitingBeforeFalseStartStarted = Time.time;
     }
 
 
