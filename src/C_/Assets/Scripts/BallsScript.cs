@@ -773,7 +773,7 @@ public class BallsScript : MonoBehaviour
 					m_PacmanExplodeAnimPlaying = false;
 					m_pearlSprite.color = ColorConst.GetInvisibleColor();
 					m_faceSprite.color = ColorConst.GetInvisibleColor();
-					this.transform.position = m_initialLocalPosition;
+					this.transform.localPosition = m_initialLocalPosition;
 
 					m_collider.enabled = false;
 					m_dragScript.setScriptEnabled(false);
