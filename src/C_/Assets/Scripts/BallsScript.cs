@@ -1048,11 +1048,11 @@ public class BallsScript : MonoBehaviour
 		m_faceSprite.color = Color.white;
 		m_faceLocalized.ChangeImage(m_stateNameFaceHappyPacman[0]);
 		m_faceLocalized.transform.localScale = m_localScalePearlHappy;
+		m_happyPacmanStartLocalPos = this.transform.localPosition;
 		Vector3 tempPos = this.transform.localPosition;
 		tempPos.x-=0.5f;
 		this.transform.localPosition = tempPos;
 		
-		m_happyPacmanStartLocalPos = this.transform.localPosition;
 		m_faceLocalPos =  new Vector3(0,0,-40);
 	}
 	
