@@ -361,7 +361,7 @@ public class MainUpDisplaySubtractionManager : MonoBehaviour
 	public void 	StartLeftOpScaleAnim()
 	{
 		//gestion de la rotation pour les 10
-		if(m_currentLeftOperande == 10)
+		if(m_currentLeftOperande >= 10)
 		{
 			m_leftOperandUnitLabel.pivot = UIWidget.Pivot.Left;
 			m_leftOperandTenLabel.pivot = UIWidget.Pivot.Right;
@@ -387,7 +387,7 @@ public class MainUpDisplaySubtractionManager : MonoBehaviour
 	
 	void EndLeftOpScaleAnim()
 	{
-		if(m_currentLeftOperande == 10)
+		if(m_currentLeftOperande >= 10)
 		{
 			Vector3 nextScaleLeftOpUnit = m_leftOperandUnitLabel.transform.localScale;
 			Vector3 nextScaleLeftOpTen = m_leftOperandTenLabel.transform.localScale;

@@ -433,7 +433,7 @@ public class MainUpDisplayAdditionManager : MonoBehaviour
 
 	public void StartLeftOpScaleAnim()
 	{
-		if(m_currentLeftOperande == 10)
+		if(m_currentLeftOperande >= 10)
 		{
 			m_leftOperandUnitLabel.pivot = UIWidget.Pivot.Left;
 			m_leftOperandTenLabel.pivot = UIWidget.Pivot.Right;
@@ -460,7 +460,7 @@ public class MainUpDisplayAdditionManager : MonoBehaviour
 
 	private void EndLeftOpScaleAnim()
 	{
-		if(m_currentLeftOperande == 10)
+		if(m_currentLeftOperande >= 10)
 		{
 			Vector3 unitScale = m_leftOperandUnitLabel.transform.localScale;
 			Vector3 tenScale = m_leftOperandTenLabel.transform.localScale;
