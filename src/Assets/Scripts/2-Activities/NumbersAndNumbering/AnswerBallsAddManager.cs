@@ -481,7 +481,7 @@ public class AnswerBallsAddManager : MonoBehaviour {
 
     public void startHappyPacmanAnimID(int id)
     {
-		m_listBalls[Mathf.Max(0,m_currentBallsDisplay -1)].startHappyPacmanAnim();
+		m_listBalls[id].startHappyPacmanAnim();
 	}
     public void stopHappyPacmanAnimID(int id) {
         m_listBalls[id].stopHappyPacmanAnim();
