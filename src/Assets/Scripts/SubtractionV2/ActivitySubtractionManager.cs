@@ -743,10 +743,12 @@ public class ActivitySubtractionManager : BaseActivity
         if (!b)
         {
             m_mainDisplayManager.resetLeftLabel();
+            m_ballsMainManager.resetLeftBallsManager();
             m_currentLeftOperand = EMPTY_INT;
             if (m_currentMode == ACTIVITY_MODE_ENUM.Free)
             {
                 m_mainDisplayManager.resetAnswerLabel();
+                m_ballsMainManager.resetAnswerBallsManager();
                 m_currentAnswer = EMPTY_INT;
             }
         }
