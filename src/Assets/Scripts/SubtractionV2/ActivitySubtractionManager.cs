@@ -815,6 +815,10 @@ public class ActivitySubtractionManager : BaseActivity
                 int minRangeCh = PlusOuMoinsSettings.GetSubtractionMinRange();
                 int maxRangeCh = PlusOuMoinsSettings.GetSubtractionMaxRange();
                 int leftOptmp = Random.Range(minRangeCh + 1, maxRangeCh + 1);
+                if (leftOptmp == m_previousLeftOpCh && leftOptmp == 1)
+                {
+                    leftOptmp += 1;
+                }
                 int rightOptmp = Random.Range(minRangeCh, leftOptmp);
                 if (rightOptmp == m_previousRightOpCh && leftOptmp == m_previousLeftOpCh)
                 {
