@@ -890,6 +890,7 @@ public class BallsMainManagerAddition : MonoBehaviour {
 		
 		m_currentAnim = BallsMainManagerAnimationEnum.WaitingChallenge2;
 		m_currentBallTravellingCh2 = 0;
+		m_timeWaitingBeforeFalseStartStarted = Time.time;
 	}
 
 	public void startPieuvreEraseFirstPart()
@@ -949,6 +950,14 @@ public class BallsMainManagerAddition : MonoBehaviour {
 		m_currentAnim = BallsMainManagerAnimationEnum.AspirationBallsCh2;
 		m_currentBallAspirate = 0;
 		m_lastBallAspirate = Time.time;
+		if(m_currentRightDisplay == 0)
+		{
+			m_isBarToTenPieuvreCh2Done = m_currentLeftDisplay < 10;
+			if(!m_isBarToTenPieuvreCh2Done)
+			{
+				m_leftBallsManager.startBarToTenAnim();
+			}
+		}
 	}
 
 	// utilisé en mode ch1

@@ -217,13 +217,13 @@ public class BallsScript : MonoBehaviour
 		m_numberOfStaticPacmanEatingStateAlreadyDone = 0;
 		
 		m_pacmanExplodeDuration = 0.2f;	
-		m_faceSprite.transform.localScale = m_localScalePearlNormal;
-		m_pearlSprite.transform.localScale = m_localScalePearlNormal;
-		
 
 		if(!isInit) { 
 			GetBasiquesElements();
 		}
+		
+		m_faceSprite.transform.localScale = m_localScalePearlNormal;
+		m_pearlSprite.transform.localScale = m_localScalePearlNormal;
 		
 		m_draggablePiece.updateInitialLocalPosition(m_initialLocalPosition);
 		
@@ -773,7 +773,7 @@ public class BallsScript : MonoBehaviour
 					m_PacmanExplodeAnimPlaying = false;
 					m_pearlSprite.color = ColorConst.GetInvisibleColor();
 					m_faceSprite.color = ColorConst.GetInvisibleColor();
-					this.transform.position = m_initialLocalPosition;
+					this.transform.localPosition = m_initialLocalPosition;
 
 					m_collider.enabled = false;
 					m_dragScript.setScriptEnabled(false);
@@ -1048,11 +1048,11 @@ public class BallsScript : MonoBehaviour
 		m_faceSprite.color = Color.white;
 		m_faceLocalized.ChangeImage(m_stateNameFaceHappyPacman[0]);
 		m_faceLocalized.transform.localScale = m_localScalePearlHappy;
+		m_happyPacmanStartLocalPos = this.transform.localPosition;
 		Vector3 tempPos = this.transform.localPosition;
 		tempPos.x-=0.5f;
 		this.transform.localPosition = tempPos;
 		
-		m_happyPacmanStartLocalPos = this.transform.localPosition;
 		m_faceLocalPos =  new Vector3(0,0,-40);
 	}
 	

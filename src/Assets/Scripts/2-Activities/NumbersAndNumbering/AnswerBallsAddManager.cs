@@ -481,7 +481,7 @@ public class AnswerBallsAddManager : MonoBehaviour {
 
     public void startHappyPacmanAnimID(int id)
     {
-		m_listBalls[Mathf.Max(0,m_currentBallsDisplay -1)].startHappyPacmanAnim();
+		m_listBalls[id].startHappyPacmanAnim();
 	}
     public void stopHappyPacmanAnimID(int id) {
         m_listBalls[id].stopHappyPacmanAnim();
@@ -697,7 +697,7 @@ public class AnswerBallsAddManager : MonoBehaviour {
                 m_listBalls[indexBall - 1].setlocalPosition(m_ballsIntermediatePosition[(indexBall - 1) / 2]);
             }
 
-            m_positioningContainer.transform.localPosition = m_containerIntermediatePositionAnimCh1[indexBall];
+            m_positioningContainer.transform.localPosition = m_containerIntermediatePositionAnimCh1[indexBall % 10];
         }
 		
 	}
