@@ -5,7 +5,7 @@ using System.Text.Json;
 
 namespace SimpleJSON
 {
-	// JSONBinaryTag is not declared here: src/Assets/MRE_UI/Plugins/_MRE_Inputs/Libs/Json_/IFormatInterface.cs holds it.
+	// JSONBinaryTag is not declared here: src/Assets/Plugins/SimpleJSON/JSONBinaryTag.cs holds it.
 	public class JSONNode
 	{
 		private JsonElement m_element;

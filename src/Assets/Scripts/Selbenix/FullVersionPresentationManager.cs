@@ -1,7 +1,6 @@
 using Selbenix.Framework.Audio;
 using Selbenix.Framework.Interface.Button;
 using Selbenix.Framework.Localisation;
-using Selbenix.Framework.Storage;
 using UnityEngine;
 using System;
 using OnePF;

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Assets.Scripts;
 using Selbenix.Framework;
 using Selbenix.Framework.Audio;
 

@@ -1,6 +1,4 @@
 using UnityEngine;
-using AnimationOrTween;
-using SimpleJSON;
 namespace AnimationOrTween
 {
     public enum DisableCondition

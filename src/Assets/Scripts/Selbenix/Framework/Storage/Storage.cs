@@ -1,4 +1,0 @@
-// FullVersionPresentationManager names this namespace in a using; nothing in it is used.
-namespace Selbenix.Framework.Storage
-{
-}
