@@ -6,7 +6,7 @@ using static PlusOuMoins.Tests.Play;
 
 namespace PlusOuMoins.Tests
 {
-    /// <summary>The addition activity (issue 10), behind the purchase check, on the player's 1280x800 screen.</summary>
+    /// <summary>The addition activity, behind the purchase check, on the player's 1280x800 screen.</summary>
     public class AdditionTests
     {
         private static readonly Vector2 LeftZone = new Vector2(250, 520);

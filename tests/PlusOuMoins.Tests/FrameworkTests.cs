@@ -10,7 +10,7 @@ using Xunit;
 
 namespace PlusOuMoins.Tests
 {
-    /// <summary>Issue 3: localisation, sounds, buttons and displayed screens.</summary>
+    /// <summary>Localisation, sounds, buttons and displayed screens.</summary>
     public class FrameworkTests
     {
         [Fact]

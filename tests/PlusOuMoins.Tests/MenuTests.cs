@@ -5,7 +5,7 @@ using Xunit;
 
 namespace PlusOuMoins.Tests
 {
-    /// <summary>Issue 4: the start, PreMenu and Menu.</summary>
+    /// <summary>The start, PreMenu and Menu.</summary>
     public class MenuTests
     {
         [Fact]

@@ -7,7 +7,7 @@ using static PlusOuMoins.Tests.Play;
 
 namespace PlusOuMoins.Tests
 {
-    /// <summary>The subtraction activity (issue 11), behind the purchase check, on the player's 1280x800 screen.</summary>
+    /// <summary>The subtraction activity, behind the purchase check, on the player's 1280x800 screen.</summary>
     public class SubtractionTests
     {
         private static readonly Vector2 LeftZone = new Vector2(250, 520);
