@@ -1011,7 +1011,7 @@ public class ActivityAdditionManager : BaseActivity
                     }
 
                     nbr1 = Random.Range(min / 2, max / 2 + 1);
-                    List<int> m_doubleValues = new List<int>();
+                    List<int> doubleValues = new List<int>();
                     if (nbr1 == m_previousLeftOpCh)
                     {
                         if (PlusOuMoinsSettings.GetAdditionMaxRange() - PlusOuMoinsSettings.GetAdditionMinRange() > 1)
@@ -1020,16 +1020,16 @@ public class ActivityAdditionManager : BaseActivity
                             {
                                 if (i % 2 == 0)
                                 {
-                                    m_doubleValues.Add(i / 2);
+                                    doubleValues.Add(i / 2);
                                 }
                             }
 
-                            if (m_doubleValues.Count >= 2)
+                            if (doubleValues.Count >= 2)
                             {
-                                int nbr = Random.Range(m_doubleValues[0], m_doubleValues[m_doubleValues.Count - 1] + 1);
+                                int nbr = Random.Range(doubleValues[0], doubleValues[doubleValues.Count - 1] + 1);
                                 while (nbr == m_previousLeftOpCh)
                                 {
-                                    nbr = Random.Range(m_doubleValues[0], m_doubleValues[m_doubleValues.Count - 1] + 1);
+                                    nbr = Random.Range(doubleValues[0], doubleValues[doubleValues.Count - 1] + 1);
                                 }
 
                                 nbr1 = nbr;
@@ -1072,8 +1072,8 @@ public class ActivityAdditionManager : BaseActivity
                 }
                 int max2 = PlusOuMoinsSettings.GetAdditionMaxRange();
 
-                int nbr4 = min2;// 0-19 basically
-                int nbr3 = min2;
+                int leftOp = min2;// 0-19 basically
+                int rightOp = min2;
 
                 if (PlusOuMoinsSettings.IsPlayingWithDoublesActive())
                 {
@@ -1087,9 +1087,9 @@ public class ActivityAdditionManager : BaseActivity
                         max2--;
                     }
 
-                    nbr4 = Random.Range(min2 / 2, max2 / 2 + 1);
-                    List<int> m_doubleValues = new List<int>();
-                    if (nbr4 == m_previousLeftOpCh)
+                    leftOp = Random.Range(min2 / 2, max2 / 2 + 1);
+                    List<int> doubleValues = new List<int>();
+                    if (leftOp == m_previousLeftOpCh)
                     {
                         if (PlusOuMoinsSettings.GetAdditionMaxRange() - PlusOuMoinsSettings.GetAdditionMinRange() > 1)
                         {
@@ -1097,19 +1097,19 @@ public class ActivityAdditionManager : BaseActivity
                             {
                                 if (i % 2 == 0)
                                 {
-                                    m_doubleValues.Add(i / 2);
+                                    doubleValues.Add(i / 2);
                                 }
                             }
 
-                            if (m_doubleValues.Count >= 2)
+                            if (doubleValues.Count >= 2)
                             {
-                                int nbr = Random.Range(m_doubleValues[0], m_doubleValues[m_doubleValues.Count - 1] + 1);
+                                int nbr = Random.Range(doubleValues[0], doubleValues[doubleValues.Count - 1] + 1);
                                 while (nbr == m_previousLeftOpCh)
                                 {
-                                    nbr = Random.Range(m_doubleValues[0], m_doubleValues[m_doubleValues.Count - 1] + 1);
+                                    nbr = Random.Range(doubleValues[0], doubleValues[doubleValues.Count - 1] + 1);
                                 }
 
-                                nbr4 = nbr;
+                                leftOp = nbr;
                             }
                             else
                             {
@@ -1118,23 +1118,23 @@ public class ActivityAdditionManager : BaseActivity
                         }
                     }
 
-                    nbr3 = nbr4;
+                    rightOp = leftOp;
                 }
                 else
                 {
-                    nbr4 = Random.Range(Mathf.Max(1, min2 - 9), Mathf.Min(11, max2));
-                    nbr3 = Random.Range(Mathf.Max(1, min2 - nbr4), Mathf.Min(10, max2 - nbr4 + 1));
+                    leftOp = Random.Range(Mathf.Max(1, min2 - 9), Mathf.Min(11, max2));
+                    rightOp = Random.Range(Mathf.Max(1, min2 - leftOp), Mathf.Min(10, max2 - leftOp + 1));
                 }
 
-                m_mainDisplayManager.setLeftOperandLabelAt(nbr4);
-                m_currentLeftOperand = nbr4;
+                m_mainDisplayManager.setLeftOperandLabelAt(leftOp);
+                m_currentLeftOperand = leftOp;
 
-                setAnswersLabel(nbr4 + nbr3);
+                setAnswersLabel(leftOp + rightOp);
 
-                m_numberToFind = nbr3;
+                m_numberToFind = rightOp;
 
                 m_ballsMainManager.setRightContainerAt(m_numberToFind);
-                m_ballsMainManager.setLeftContainerAt(nbr4);
+                m_ballsMainManager.setLeftContainerAt(leftOp);
 
                 break;
             default:
