@@ -186,12 +186,12 @@ public class MainUpDisplayAdditionManager : MonoBehaviour
 	{
 		if (numb >= 10) 
 		{
-			int unitLabel = numb%10;
-			m_leftOperandTenLabel.color = ColorConst.GetNumberColor(unitLabel);
+			int unitDigit = numb%10;
+			m_leftOperandTenLabel.color = ColorConst.GetNumberColor(unitDigit);
 			m_leftOperandTenLabel.text = "1";
 
-			m_leftOperandUnitLabel.color = ColorConst.GetNumberColor(unitLabel);
-			m_leftOperandUnitLabel.text = unitLabel.ToString ();
+			m_leftOperandUnitLabel.color = ColorConst.GetNumberColor(unitDigit);
+			m_leftOperandUnitLabel.text = unitDigit.ToString ();
 			m_leftOperandUnitLabel.transform.localPosition = m_leftOperandLabelPosAnim;
 			m_leftOperandUnitLabel.transform.localScale = m_leftOperandLabelScaAnim;
 			m_rightOperandBorder.transform.localPosition = m_rightOperandBorderPosAnim[(int)m_currentModeEnum];
