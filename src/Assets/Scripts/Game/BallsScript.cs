@@ -460,11 +460,11 @@ public class BallsScript : MonoBehaviour
 		m_faceSprite.color = Color.white;
 	}
 
-	private void handleBallDrop(Vector3 vect){
+	private void handleBallDrop(Vector3 dropPosition){
 		isDrag =false;
 		if(onBallDropAction != null){
 			if(m_simpleMovementFromPlaying){
-				this.transform.position = vect ;
+				this.transform.position = dropPosition ;
 			}
 			onBallDropAction(m_id%10,false);
 		}
@@ -572,14 +572,14 @@ public class BallsScript : MonoBehaviour
 	}
 	
 	//PUBLIC
-	public void StartPacmanAnimation(GameObject targetPos){
+	public void StartPacmanAnimation(GameObject target){
 		 m_pacmanCligneAnimPlaying = false ;
 
 		m_pacmanAnimPlaying = true;
 		isLeft = true ;
 		isDisplay = true ;
-		m_toPosition = targetPos.transform.position;
-		m_targetID = targetPos.GetComponent<BallsScript>().m_id;
+		m_toPosition = target.transform.position;
+		m_targetID = target.GetComponent<BallsScript>().m_id;
 		m_pacmanAnimStarted = Time.time;
 		m_numberOfPacmanStateAlreadyDone = 0 ;
 
@@ -739,7 +739,7 @@ public class BallsScript : MonoBehaviour
 	}
 	
 	//PUBLIC
-	public void startExplosionPacmanAnim(float r ){
+	public void startExplosionPacmanAnim(float offset ){
 		m_pacmanStaticAnimPlaying = false;
 		m_PacmanExplodeAnimPlaying = true;
 		m_pacmanExplodeAnimStarted = Time.time;
@@ -1120,9 +1120,9 @@ public class BallsScript : MonoBehaviour
 		this.transform.position = Vector3.MoveTowards(this.transform.position, m_toPositionAspiration,speedToTarget);
 		float speedScale = Time.deltaTime/speedAspirationDuration;
 		
-		Vector3 max = m_pearlSprite.transform.localScale  - m_localScalePearlNormal*speedScale;	
-		if(max.x >= 20.0f ){
-			m_pearlSprite.transform.localScale = max ;
+		Vector3 shrunkScale = m_pearlSprite.transform.localScale  - m_localScalePearlNormal*speedScale;	
+		if(shrunkScale.x >= 20.0f ){
+			m_pearlSprite.transform.localScale = shrunkScale ;
 		}
 		
 		if(Vector3.Distance(this.transform.position, m_toPositionAspiration) <= 0.205f){
