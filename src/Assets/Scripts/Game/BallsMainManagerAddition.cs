@@ -285,10 +285,10 @@ public class BallsMainManagerAddition : MonoBehaviour {
 
 				if (listPossible.Count >0)
 				{
-				int z = Random.Range(0, listPossible.Count);
+				int randomIndex = Random.Range(0, listPossible.Count);
 
 
-					listPossible[z].startPacmanCligneAnim();
+					listPossible[randomIndex].startPacmanCligneAnim();
 				}
 
 			}
