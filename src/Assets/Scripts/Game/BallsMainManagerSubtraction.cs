@@ -126,7 +126,7 @@ public class BallsMainManagerSubtraction : MonoBehaviour {
         m_rightBallsManager.onPacmanHaveEaten += handlePacmanHaveEaten;
         m_rightBallsManager.onPacmanExploded += handlePacmanExploded;
 
-        m_answerBallsManager.onTenToBarEnd += this.handleAnswerManagerTenToBarEnd;
+        m_answerBallsManager.onTenToBarEnd += handleAnswerManagerTenToBarEnd;
         m_answerBallsManager.onExtraBallAnimCh2Start += handleStartExtraBallAnimCh2;
 
         m_leftBallsManager.onBallTouchCh2 += handleLeftBallTouchCh2;
