@@ -297,7 +297,7 @@ public class RollUnlockPanel : MonoBehaviour
 		{
 			sum += drag;
 		}
-		m_inertia = (float) (sum / m_lastDrags.Count);
+		m_inertia = sum / m_lastDrags.Count;
 	}
     
 	private void InertialMove()

@@ -125,7 +125,7 @@ namespace Selbenix.Framework
             float wholeClipLength2 = m_soundResource.GetClip().length;
             son2sound = son2;
             float[] parm = new float[] { wholeClipLength1, wholeClipLength2 };
-            StartCoroutine("playLeftSecondOperandCoroutine", (object)parm);
+            StartCoroutine("playLeftSecondOperandCoroutine", parm);
         }
         public IEnumerator playLeftSecondOperandCoroutine(float[] parm)
         {
@@ -147,7 +147,7 @@ namespace Selbenix.Framework
             float wholeClipLength2 = m_soundResource.GetClip().length;
             son3sound = rightOp;
             float[] parm = new float[] { wholeClipLength1, wholeClipLength2 };
-            StartCoroutine("playRightSecondOperandCoroutine", (object) parm);
+            StartCoroutine("playRightSecondOperandCoroutine", parm);
         }
         public IEnumerator playRightSecondOperandCoroutine(float[] parm)
         {
@@ -164,7 +164,7 @@ namespace Selbenix.Framework
             m_soundResource.SetResourceName(egale5SoundDown);
             float wholeClipLength1 = m_soundResource.GetClip().length;
             son4sound = son4;
-            StartCoroutine("playEqualsAndAnswerSoundCoroutine", (object)wholeClipLength1);
+            StartCoroutine("playEqualsAndAnswerSoundCoroutine", wholeClipLength1);
         }
         public IEnumerator playEqualsAndAnswerSoundCoroutine(float parm)
         {
@@ -197,7 +197,7 @@ namespace Selbenix.Framework
 			m_soundResource.SetResourceName(egaleSoundUp);
 			float wholeClipLength4 = m_soundResource.GetClip().length;
             float[] parms = new float[] { wholeClipLength1, wholeClipLength2, wholeClipLength3};
-            StartCoroutine("playOperationSoundCh1Coroutine", (object)parms);
+            StartCoroutine("playOperationSoundCh1Coroutine", parms);
 		}
 		public IEnumerator playOperationSoundCh1Coroutine(float[] parms)
 		{
@@ -236,7 +236,7 @@ namespace Selbenix.Framework
             m_soundResource.SetResourceName(answer);
             answer5Sound = answer;
 			float[] parms = new float[] { wholeClipLength1, wholeClipLength2, wholeClipLength3, wholeClipLength4 };
-			StartCoroutine("playOperationSoundCh2Coroutine", (object)parms);
+			StartCoroutine("playOperationSoundCh2Coroutine", parms);
         }
 		public IEnumerator playOperationSoundCh2Coroutine(float[] parms)
         {
@@ -275,7 +275,7 @@ namespace Selbenix.Framework
             float wholeClipLength3 = m_soundResource.GetClip().length;
             right6Sound = right;
             float[] parms = new float[] { wholeClipLength1, wholeClipLength2, wholeClipLength3 };
-            StartCoroutine("playWholeOperationFreeSubtractionCoroutine", (object)parms);
+            StartCoroutine("playWholeOperationFreeSubtractionCoroutine", parms);
         }
         public IEnumerator playWholeOperationFreeSubtractionCoroutine(float[] parms)
         {

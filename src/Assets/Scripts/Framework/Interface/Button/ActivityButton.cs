@@ -14,7 +14,7 @@ namespace Selbenix.Framework.Interface.Button
             if (!m_activityLevel.Equals(string.Empty))
             {
 				PlayerPrefs.SetString("PlayerPrefsPreviousScreen", "Menu");
-                PanelManager panelManager = FindObjectOfType<PanelManager>() as PanelManager;
+                PanelManager panelManager = FindObjectOfType<PanelManager>();
 
                 panelManager.ChangePanel(m_activityLevel);
             }

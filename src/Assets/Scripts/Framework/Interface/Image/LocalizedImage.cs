@@ -48,7 +48,7 @@ namespace Selbenix.Framework.Interface.Image
 				{
 					UIAtlas atlas=Resources.Load<UIAtlas>(res.atlas);
 					if(m_texManager==null){
-						m_texManager=FindObjectOfType<TextureManager>()as TextureManager;
+						m_texManager=FindObjectOfType<TextureManager>();
 					}
 					if(atlas.spriteMaterial.mainTexture==null){
 						Texture2D tex=m_texManager.GetAtlasTexture(atlas.name);
@@ -83,7 +83,7 @@ namespace Selbenix.Framework.Interface.Image
 
 		void OnDestroy(){
 			if(m_texManager==null){ //DUE TO THE ORDER THE OBJECTS ARE DESTROYED
-				m_texManager=FindObjectOfType<TextureManager>()as TextureManager;
+				m_texManager=FindObjectOfType<TextureManager>();
 			}
 		}
 	}
