@@ -47,7 +47,7 @@ public class RollUnlockPanel : MonoBehaviour
 		RefreshChoicePosition();
 		UpdateChoiceDisplay();
 
-        m_rollSoundResource = this.gameObject.AddComponent<Selbenix.Framework.Audio.LocalizedAudioResource>();
+        m_rollSoundResource = gameObject.AddComponent<Selbenix.Framework.Audio.LocalizedAudioResource>();
         m_rollSoundResource.SetResourceName(m_rollSound);
         m_previousIndex = m_startIndex;
 	}
@@ -348,7 +348,7 @@ public class RollUnlockPanel : MonoBehaviour
     
     public void AddModelOnRoll(KeyValuePair<string,pxRatio> newEntry )
     {
-        foreach(KeyValuePair<string,pxRatio> kvp in this.m_choiceKeyValuePair)
+        foreach(KeyValuePair<string,pxRatio> kvp in m_choiceKeyValuePair)
         {
             string key = kvp.Key.ToLower();
             string entry = newEntry.Key.ToLower();

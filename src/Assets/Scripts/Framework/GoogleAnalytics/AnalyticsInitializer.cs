@@ -43,12 +43,12 @@ namespace Selbenix.Framework.GoogleAnalytics
             }
             if (destroyMe)
             {
-                Destroy(this.gameObject);
+                Destroy(gameObject);
                 return;
             }
             else
             {
-                DontDestroyOnLoad(this.gameObject);
+                DontDestroyOnLoad(gameObject);
             }
 
             m_versionManager = FindObjectOfType<VersionManager>();

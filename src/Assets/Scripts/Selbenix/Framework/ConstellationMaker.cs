@@ -163,7 +163,7 @@ namespace Selbenix.Framework
 
 				foreach (Vector2 p in pos)
 				{
-					GameObject go = PieceUtils.PutImage(this.transform, new Vector2(0, 0), m_chosenImage, m_chosenImageScale);
+					GameObject go = PieceUtils.PutImage(transform, new Vector2(0, 0), m_chosenImage, m_chosenImageScale);
 
 					go.GetComponent<UISprite>().pivot = UIWidget.Pivot.BottomLeft;
 					go.transform.localPosition = new Vector3(p.x, p.y, 0f);

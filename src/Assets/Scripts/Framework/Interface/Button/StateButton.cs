@@ -95,7 +95,7 @@ namespace Selbenix.Framework.Interface.Button
             }
             if (i != m_states.Count)
             {
-                this.m_currentState = i;
+                m_currentState = i;
                 if (m_states[i].action != null)
                 {
                     m_states[i].action(this);

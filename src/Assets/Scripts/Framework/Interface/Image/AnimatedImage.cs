@@ -22,7 +22,7 @@ namespace Selbenix.Framework.Interface.Image
             {
                 if (!m_animation.isPlaying && m_destroyOnFinish)
                 {
-                    Destroy(this.gameObject);
+                    Destroy(gameObject);
                 }
             }
         }
