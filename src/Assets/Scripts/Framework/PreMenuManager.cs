@@ -180,8 +180,8 @@ namespace Selbenix.Framework
 
         private void Update()
         {
-            string str = PlayerPrefs.GetString("PlayerPrefsPreviousScreen");
-            if (str.Equals("ActivityAddition"))
+            string previousScreen = PlayerPrefs.GetString("PlayerPrefsPreviousScreen");
+            if (previousScreen.Equals("ActivityAddition"))
             {
                 PanelManager manager = FindObjectOfType<PanelManager>();
                 if (PlayerPrefs.GetInt("FullVersionPresentationDisplay", 0) == 1)

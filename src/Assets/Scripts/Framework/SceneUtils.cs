@@ -18,9 +18,9 @@ public class SceneUtils
 	public static void SetComponentActivity<T>(UIPanel panel, bool newState) where T : MonoBehaviour
 	{
 		T[] componentsInChildren = panel.GetComponentsInChildren<T>();
-		foreach (T val in componentsInChildren)
+		foreach (T component in componentsInChildren)
 		{
-			val.enabled = newState;
+			component.enabled = newState;
 		}
 	}
 }

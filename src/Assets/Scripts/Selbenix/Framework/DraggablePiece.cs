@@ -14,7 +14,7 @@ namespace Selbenix.Framework
 		private int pieceId;
 		private bool m_scriptEnabled = true;
 		private List<DraggablePieceListener> m_listeners;
-		private float res = 1f;
+		private float m_resolutionMultiplier = 1f;
 		bool m_isOnlyOneTouch = true;
 
 		public System.Action<Vector3> onDropCustom;
@@ -41,7 +41,7 @@ namespace Selbenix.Framework
 		void Start()
 		{
 			m_initialPosition = transform.localPosition;
-			res = ((ResolutionManager)FindObjectOfType(typeof(ResolutionManager))).GetResolutionMultiplier();
+			m_resolutionMultiplier = ((ResolutionManager)FindObjectOfType(typeof(ResolutionManager))).GetResolutionMultiplier();
 		}
 
 		public void AddListener(DraggablePieceListener listener)
@@ -55,7 +55,7 @@ namespace Selbenix.Framework
 		}
 		
 		public Vector2 GetScreenPosition(){
-			Vector2 v = (Vector2) (m_releasePoint + new Vector3(0f, transform.localScale.y/2*res, 0f));
+			Vector2 v = (Vector2) (m_releasePoint + new Vector3(0f, transform.localScale.y/2*m_resolutionMultiplier, 0f));
 			return v;
 		}
 

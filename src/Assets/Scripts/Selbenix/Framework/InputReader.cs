@@ -192,9 +192,9 @@ namespace Selbenix.Framework
 		{
 			for (int i = 0; i < m_readZones.Count; i++)
 			{
-				int val = m_detectedPieces[i];
-				if (val != NO_PIECE && val != INCOHERENT_READ)
-				m_readZones[i].read(val);
+				int detectedPiece = m_detectedPieces[i];
+				if (detectedPiece != NO_PIECE && detectedPiece != INCOHERENT_READ)
+				m_readZones[i].read(detectedPiece);
 			}
 		}
 		
