@@ -204,23 +204,23 @@ public class Analyse
        
         foreach (Piece pA in p_anciennes)
         {
-            bool a = false;
-            bool b = false;
-            bool c = false;
+            bool foundA = false;
+            bool foundB = false;
+            bool foundC = false;
 
             foreach (Contact ct in input)
             {
-                if (ct.t.fingerId == pA.ptA.fingId) a = true;
-                if (ct.t.fingerId == pA.ptB.fingId) b = true;
-                if (ct.t.fingerId == pA.ptC.fingId) c = true;
+                if (ct.t.fingerId == pA.ptA.fingId) foundA = true;
+                if (ct.t.fingerId == pA.ptB.fingId) foundB = true;
+                if (ct.t.fingerId == pA.ptC.fingId) foundC = true;
 
             }
 
-            if (!a) pA.ptA.fingId = -1;
-            if (!b) pA.ptB.fingId = -1;
-            if (!c) pA.ptC.fingId = -1;
+            if (!foundA) pA.ptA.fingId = -1;
+            if (!foundB) pA.ptB.fingId = -1;
+            if (!foundC) pA.ptC.fingId = -1;
             
-            if (a || b || c)
+            if (foundA || foundB || foundC)
             {
                 pieces_trouves.Add(pA);
             }

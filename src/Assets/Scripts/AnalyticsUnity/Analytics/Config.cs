@@ -35,7 +35,7 @@ public class Config
     public bool config(string configFile)
     {
         string m_device = SystemInfo.deviceModel.ToLower();
-        bool b = false;
+        bool found = false;
         string[] m_config;
         /*Retuns all configurations known*/
         m_config = configFile.Split('\n');
@@ -80,16 +80,16 @@ public class Config
                      
                 }
 
-                if (!b && column[4].Contains(m_device) && isSameDim)
+                if (!found && column[4].Contains(m_device) && isSameDim)
                 {
                     Debug.Log("Detection Algorithm: found valid config for " + m_device + ", height " + float.Parse(column[0], CultureInfo.InvariantCulture) + " width " + float.Parse(column[1], CultureInfo.InvariantCulture));
                     PlayerPrefs.SetFloat("hauteur_pixel", float.Parse(column[0], CultureInfo.InvariantCulture));
                     PlayerPrefs.SetFloat("largeur_pixel", float.Parse(column[1], CultureInfo.InvariantCulture));
-                    b = true;
+                    found = true;
                 }
             }
         }
-        return b;
+        return found;
     }
 
     public List<Piece> createPiece()
