@@ -20,13 +20,13 @@ namespace Selbenix.Framework
 		public static GameObject PutImage(Transform parent, Vector2 pos, string imageId, Vector3 scale)
 		{
 			Camera camera = GameObject.FindObjectOfType<Camera>();
-			Vector3 vec3 = camera.ScreenToWorldPoint(pos);
-			GameObject obj = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("Image"), vec3, Quaternion.identity);
-			obj.GetComponent<LocalizedImage>().ChangeImage(imageId);
-			obj.transform.parent = parent;
-			obj.transform.localPosition = new Vector3(obj.transform.localPosition.x, obj.transform.localPosition.y,-2);
-			obj.transform.localScale = scale;
-			return obj;
+			Vector3 worldPosition = camera.ScreenToWorldPoint(pos);
+			GameObject image = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>("Image"), worldPosition, Quaternion.identity);
+			image.GetComponent<LocalizedImage>().ChangeImage(imageId);
+			image.transform.parent = parent;
+			image.transform.localPosition = new Vector3(image.transform.localPosition.x, image.transform.localPosition.y,-2);
+			image.transform.localScale = scale;
+			return image;
 		}
 
 		public static List<Piece> RotatePiece(List<Piece> pieces)
