@@ -321,7 +321,7 @@ namespace Selbenix.Framework
 		/// </summary>
 		private void RefreshChoicePosition()
 		{
-			this.m_choicePanel.transform.localPosition = new Vector3(m_offset.x, m_offset.y, 0.0f);
+			m_choicePanel.transform.localPosition = new Vector3(m_offset.x, m_offset.y, 0.0f);
 		}
 
 		/// <summary>
