@@ -120,7 +120,7 @@ public class CheckConfigOnServerAppliFull : MonoBehaviour
 	{
 		int result = 0;
 		#if UNITY_ANDROID
-		result = (int)DisplayMetricsAndroid.HeightPixels;
+		result = DisplayMetricsAndroid.HeightPixels;
 		#endif
 		
 		return result;
@@ -130,7 +130,7 @@ public class CheckConfigOnServerAppliFull : MonoBehaviour
 	{
 		int result = 0;
 		#if UNITY_ANDROID
-		result = (int)DisplayMetricsAndroid.WidthPixels;
+		result = DisplayMetricsAndroid.WidthPixels;
 		#endif
 		
 		return result;
