@@ -733,14 +733,14 @@ public class ActivitySubtractionManager : BaseActivity
         m_currentAnswer = numb;
     }
 
-    void onLeftDragDrop(bool b)
+    void onLeftDragDrop(bool droppedInside)
     {
         if (m_currentLeftOperand == EMPTY_INT)
         {
             return;
         }
 
-        if (!b)
+        if (!droppedInside)
         {
             m_mainDisplayManager.resetLeftLabel();
             m_ballsMainManager.resetLeftBallsManager();
@@ -758,14 +758,14 @@ public class ActivitySubtractionManager : BaseActivity
         }
     }
 
-    void onRightDragDrop(bool b)
+    void onRightDragDrop(bool droppedInside)
     {
         if (m_currentRightOperand == EMPTY_INT)
         {
             return;
         }
 
-        if (!b)
+        if (!droppedInside)
         {
             m_mainDisplayManager.resetRightLabel();
             m_ballsMainManager.resetRightBallsManager();
@@ -783,14 +783,14 @@ public class ActivitySubtractionManager : BaseActivity
         }
     }
 
-    void onUnitAnswerDrop(bool b)
+    void onUnitAnswerDrop(bool droppedInside)
     {
         if (m_currentAnswer == EMPTY_INT)
         {
             return;
         }
 
-        if (!b)
+        if (!droppedInside)
         {
             m_mainDisplayManager.resetAnswerLabel();
             m_currentAnswer = EMPTY_INT;
