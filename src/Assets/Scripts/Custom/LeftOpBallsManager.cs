@@ -431,10 +431,10 @@ public class LeftOpBallsManager : MonoBehaviour {
 		}
 	}
 
-	public void enabledAreaBalls(bool b){
+	public void enabledAreaBalls(bool enable){
 	
-		m_areaBalls.enabled = b;
-		if (b) {
+		m_areaBalls.enabled = enable;
+		if (enable) {
 			startAreaAnimation ();
 		} else {
 			stopAreaAnimation ();

@@ -406,11 +406,11 @@ public class RightOpBallsManager : MonoBehaviour {
 		
 	}
 
-	public void enabledAreaBalls(bool b) {
+	public void enabledAreaBalls(bool enable) {
 		
-		m_areaBalls.enabled = b;
+		m_areaBalls.enabled = enable;
 
-		if (b)
+		if (enable)
 		{
 			startAreaAnimation();
 		}
