@@ -21,10 +21,10 @@ public class CustomDraggablePieceReset : MonoBehaviour {
 		gameObject.GetComponent<DraggablePiece> ().onDropCustom += onDropElement;
 	}
 
-	private void onDropElement(Vector3 vect){
+	private void onDropElement(Vector3 dropPosition){
 		Rect rectSprite = new Rect (m_sprite.transform.position.x- m_sprite.transform.lossyScale.x/2, m_sprite.transform.position.y-m_sprite.transform.lossyScale.y /2,m_sprite.transform.lossyScale.x,m_sprite.transform.lossyScale.y);
 		if (onDrop != null) {
-			onDrop.Invoke (rectSprite.Contains (vect));
+			onDrop.Invoke (rectSprite.Contains (dropPosition));
 		}
 	}
 
