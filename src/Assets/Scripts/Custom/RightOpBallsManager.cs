@@ -257,9 +257,9 @@ public class RightOpBallsManager : MonoBehaviour {
 		m_listBalls[indexToMove].StartSimpleMovementAnimation(targetPos);
 	}
 
-	public void SendBallPacManAnim(GameObject targetPos, int indexToMove) {
+	public void SendBallPacManAnim(GameObject targetBall, int indexToMove) {
 		
-		m_listBalls[indexToMove].StartPacmanAnimation(targetPos);
+		m_listBalls[indexToMove].StartPacmanAnimation(targetBall);
 	}
 
 
