@@ -228,12 +228,12 @@ public class MainUpDisplaySubtractionManager : MonoBehaviour
 	{
 		if(numb>=10)
 		{
-			int newNumb=numb%10;
-			m_leftOperandTenLabel.color = ColorConst.GetNumberColor(newNumb);
+			int unitDigit=numb%10;
+			m_leftOperandTenLabel.color = ColorConst.GetNumberColor(unitDigit);
 			m_leftOperandTenLabel.text = "1";
 				
-			m_leftOperandUnitLabel.color = ColorConst.GetNumberColor(newNumb);
-			m_leftOperandUnitLabel.text = newNumb.ToString();
+			m_leftOperandUnitLabel.color = ColorConst.GetNumberColor(unitDigit);
+			m_leftOperandUnitLabel.text = unitDigit.ToString();
 
 			m_leftOperandUnitLabel.transform.localPosition = m_leftOperandLabelPosAnim;
 			m_leftOperandUnitLabel.transform.localScale = m_leftOperandLabelScaAnim;
