@@ -572,14 +572,14 @@ public class BallsScript : MonoBehaviour
 	}
 	
 	//PUBLIC
-	public void StartPacmanAnimation(GameObject target){
+	public void StartPacmanAnimation(GameObject targetBall){
 		 m_pacmanCligneAnimPlaying = false ;
 
 		m_pacmanAnimPlaying = true;
 		isLeft = true ;
 		isDisplay = true ;
-		m_toPosition = target.transform.position;
-		m_targetID = target.GetComponent<BallsScript>().m_id;
+		m_toPosition = targetBall.transform.position;
+		m_targetID = targetBall.GetComponent<BallsScript>().m_id;
 		m_pacmanAnimStarted = Time.time;
 		m_numberOfPacmanStateAlreadyDone = 0 ;
 

@@ -885,13 +885,13 @@ public class ActivityAdditionManager : BaseActivity
     }
 
     #region on Drop Listeners
-    private void onLeftDragDrop(bool b)
+    private void onLeftDragDrop(bool droppedInside)
     {
         if (m_currentLeftOperand == EMPTY_INT)
         {
             return;
         }
-        if (!b)
+        if (!droppedInside)
         {//deleted 4-
             m_mainDisplayManager.resetLeftLabel();
             m_ballsMainManager.resetLeftBallsManager();
@@ -912,13 +912,13 @@ public class ActivityAdditionManager : BaseActivity
         }
     }
 
-    private void onRightDragDrop(bool b)
+    private void onRightDragDrop(bool droppedInside)
     {
         if (m_currentRightOperand == EMPTY_INT)
         {
             return;
         }
-        if (!b)
+        if (!droppedInside)
         {// deleted 5
             m_mainDisplayManager.resetRightLabel();
             m_ballsMainManager.resetRightBallsManager();
@@ -938,13 +938,13 @@ public class ActivityAdditionManager : BaseActivity
         }
     }
 
-    private void onTenAnswerDragDrop(bool b)
+    private void onTenAnswerDragDrop(bool droppedInside)
     {
         if (m_currentTenAnswer == EMPTY_INT)
         {
             return;
         }
-        if (!b)
+        if (!droppedInside)
         {// deleted ten digit answer, for ex 17 => 7
             m_mainDisplayManager.resetTenAnswerLabel();
             m_currentTenAnswer = EMPTY_INT;
@@ -960,13 +960,13 @@ public class ActivityAdditionManager : BaseActivity
         }
     }
 
-    private void onUnitAnswerDrop(bool b)
+    private void onUnitAnswerDrop(bool droppedInside)
     {
         if (m_currentUnitAnswer == EMPTY_INT)
         {
             return;
         }
-        if (!b)
+        if (!droppedInside)
         {
             m_mainDisplayManager.resetUnitAnswerLabel();
             m_currentUnitAnswer = EMPTY_INT;

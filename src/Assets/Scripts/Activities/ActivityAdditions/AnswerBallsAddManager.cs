@@ -622,10 +622,10 @@ public class AnswerBallsAddManager : MonoBehaviour {
 	#endregion 
 
 	#region area 
-	public void enabledAreaBalls(bool b){
-		m_areaBalls.enabled = b;
+	public void enabledAreaBalls(bool enable){
+		m_areaBalls.enabled = enable;
 
-		if (b) {
+		if (enable) {
 			startAreaAnimation ();
 		}else{
 			stopAreaAnimation();
