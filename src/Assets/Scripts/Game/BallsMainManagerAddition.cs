@@ -353,16 +353,7 @@ public class BallsMainManagerAddition : MonoBehaviour {
 				m_currentBallAspirate++;
 				if(m_currentBallAspirate >= m_currentRightDisplay)
 				{
-					m_isBarToTenPieuvreCh2Done = false;
-
-					if(m_currentLeftDisplay >=10)
-					{
-						m_leftBallsManager.startBarToTenAnim();
-					}
-					else
-					{
-						m_isBarToTenPieuvreCh2Done = true;
-					}
+					startLeftBarToTenCh2();
 				}
 			}
 			else	if (m_currentBallAspirate < m_currentRightDisplay + m_currentLeftDisplay)
@@ -952,11 +943,22 @@ public class BallsMainManagerAddition : MonoBehaviour {
 		m_lastBallAspirate = Time.time;
 		if(m_currentRightDisplay == 0)
 		{
-			m_isBarToTenPieuvreCh2Done = m_currentLeftDisplay < 10;
-			if(!m_isBarToTenPieuvreCh2Done)
-			{
-				m_leftBallsManager.startBarToTenAnim();
-			}
+			startLeftBarToTenCh2();
+		}
+	}
+
+	// once the right balls are gone, the left ones go when their bar is back to ten (at once below ten)
+	private void startLeftBarToTenCh2()
+	{
+		m_isBarToTenPieuvreCh2Done = false;
+
+		if(m_currentLeftDisplay >=10)
+		{
+			m_leftBallsManager.startBarToTenAnim();
+		}
+		else
+		{
+			m_isBarToTenPieuvreCh2Done = true;
 		}
 	}
 
